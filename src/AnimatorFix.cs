@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class AnimatorFix : MonoBehaviour
+{
+    [SerializeField]
+    private RingObject Objct;
+
+    [SerializeField]
+    private Animator Animator;
+
+    private void OnEnable()
+    {
+        // Animator parameter Radius is 1 for normal rings and 2 for every other radius type.
+        if (Objct.RingRadiusType == RingObject.RadiusType.Normal)
+        {
+            Animator.SetInteger("Radius", 1);
+        }
+        else
+        {
+            Animator.SetInteger("Radius", 2);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Coin : RingItem
+{
+    public void InitCoin()
+    {
+        InitItem(6.0f, 0.0f);
+        gameObject.name = "Coin";
+    }
+
+    protected override void InternalActivate()
+    {
+        // Collecting a coin adds to the player's coin count.
+        Singleton<GameManager>.Instance.IncreasePlayerCoins();
+    }
+}

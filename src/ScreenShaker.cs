@@ -1,0 +1,88 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shakes objects side to side for 0.6 s while this object is active, then puts them back and
+/// switches itself off.
+/// </summary>
+public class ScreenShaker : MonoBehaviour 
+{
+	[SerializeField] private Transform[] objectsToShake = null;
+
+	private Vector3[] objectsOrigPos;
+	private float actualShakeTime;
+	private float actualShakeSign = 1;
+
+	public void Shake()
+	{
+		// Start positions are saved again on every call, so moved objects shake around their
+		// current place.
+		objectsOrigPos = new Vector3[objectsToShake.Length];
+		SaveOrigins();
+		actualShakeTime = 0;
+		actualShakeSign = 1f;
+		gameObject.SetActive(true);
+	}
+
+	private void SaveOrigins()
+	{
+		for (int i = 0; i < objectsToShake.Length; i++) 
+		{
+			if(objectsToShake[i] is RectTransform)
+			{
+				objectsOrigPos[i] = objectsToShake[i].localPosition;
+			}
+			else
+			{
+				// Non-UI objects are kept in screen space so the pixel offset means the same for
+				// both kinds.
+				objectsOrigPos[i] = Camera.main.WorldToScreenPoint(objectsToShake[i].localPosition);
+			}
+		}
+	}
+
+	private void RestoreOrigins()
+	{
+		for (int i = 0; i < objectsToShake.Length; i++) 
+		{
+			if(objectsToShake[i] is RectTransform)
+			{
+				objectsToShake[i].localPosition = objectsOrigPos[i];
+			}
+			else
+			{
+				objectsToShake[i].localPosition = Camera.main.ScreenToWorldPoint(objectsOrigPos[i]);
+			}
+		}
+	}
+
+    void Update()
+	{
+		actualShakeTime += Time.deltaTime;
+		// The sign flips every frame, so objects jump left and right on alternate frames.
+		actualShakeSign *= -1f;
+
+		// The amplitude is 10 pixels scaled by 1 minus LoseShakeFunction over time/0.6, so it
+		// follows that function across the 0.6 s.
+		float shake = 10f - 10f * GameSettings.LoseShakeFunction(actualShakeTime / 0.6f);
+		shake *= actualShakeSign;
+
+		for (int i = 0; i < objectsToShake.Length; i++) 
+		{
+			if(objectsToShake[i] is RectTransform)
+			{
+				objectsToShake[i].localPosition = new Vector3(objectsOrigPos[i].x + shake, objectsOrigPos[i].y, objectsOrigPos[i].z);
+			}
+			else
+			{
+				objectsToShake[i].localPosition = Camera.main.ScreenToWorldPoint(new Vector3(objectsOrigPos[i].x + shake, objectsOrigPos[i].y, objectsOrigPos[i].z));
+			}
+		}
+
+		if(actualShakeTime >= 0.6f)
+		{
+			RestoreOrigins();
+			gameObject.SetActive(false);
+		}
+	}
+}
