@@ -120,12 +120,12 @@ public abstract class AbstractTask : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only an Inactive task can start; InternalInitTask runs before the state flips so subclasses
+	/// Only a NotInitialized task can start; InternalInitTask runs before the state flips so subclasses
 	/// can seed TaskData first.
 	/// </summary>
 	public void InitTask()
 	{
-		if (this.TaskState != TaskState.Inactive)
+		if (this.TaskState != TaskState.NotInitialized)
 		{
 			return;
 		}

@@ -10,8 +10,8 @@ public class AnimatorFix : MonoBehaviour
 
     private void OnEnable()
     {
-        // Animator parameter Radius is 1 for normal rings and 2 for every other radius type.
-        if (Objct.RingRadiusType == RingObject.RadiusType.Normal)
+        // Animator parameter Radius is 1 on the external radius and 2 for every other radius type.
+        if (Objct.RingRadiusType == RingRadiusType.External)
         {
             Animator.SetInteger("Radius", 1);
         }

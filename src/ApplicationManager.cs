@@ -1,6 +1,4 @@
 using UnityEngine;
-using ExtensionMethods;
-using MiniJSON;
 using BraviNor;
 
 public class ApplicationManager : MonoBehaviour
@@ -41,7 +39,7 @@ public class ApplicationManager : MonoBehaviour
 	{
 		// Only a fresh install with no group yet is assigned, so the group never changes once
 		// stored.
-		if (Singleton<Bravinor.ConsoleUtils>.Instance.IsFirstLaunch && (PlayerData.ABArcadeTestState == ABArcadeTestState.NoTest))
+		if (Singleton<Bravinor.ConsoleUtils>.Instance.IsFirstLaunch && (PlayerData.ABArcadeTestState == ABArcadeTestState.None))
 		{
 			// Roughly half of new players get AlwaysEasy and the other half Wave.
 			if (Random.value < 0.5f)

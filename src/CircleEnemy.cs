@@ -5,7 +5,7 @@ public class CircleEnemy : BaseEnemy
     public void InitBallEnemy(EnemyIntervalSettings settings, RingMovingType movingType, float safeZone)
     {
         // Start direction is a coin flip.
-        var direction = Random.value < 0.5f ? RingMovingDirection.Clockwise : RingMovingDirection.CounterClockwise;
+        var direction = Random.value < 0.5f ? RingMovingDirection.ClockWise : RingMovingDirection.CounterClockWise;
 
         InitEnemy(9.0f, settings.SpeedSettings, direction, movingType, safeZone);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MiniJSON;
 using UnityEngine;
 
 public class EnemiesManager : MonoBehaviour {
@@ -218,7 +217,7 @@ public class EnemiesManager : MonoBehaviour {
 		var newObj = UnityEngine.Object.Instantiate (CircleEnemyPrefab);
 		var circleEnemy = newObj.GetComponent<CircleEnemy>();
 
-		circleEnemy.InitBallEnemy (intervalSettings, RingMovingType.Normal);
+		circleEnemy.InitBallEnemy (intervalSettings, RingMovingType.Normal, 0);
 		circleEnemy.SetRingRadius (radiusType);
 
 		ring.SetFreePositionForNonStatic(circleEnemy);

@@ -486,7 +486,7 @@ public class GameManager : Singleton<GameManager> {
 
 		if (GameManager.LevelSettings.IsMission) {
 			PlayerData.CoinsCount += PlayerCollectedCoinsFinal;
-			showMode = firstWin ? MainScreenShowMode.AfterMissionFirstWin : MainScreenShowMode.AfterMissionWin;
+			showMode = firstWin ? MainScreenShowMode.AfterMissionCompleted : MainScreenShowMode.AfterMissionLose;
 			MissionCompleted?.Invoke();
 		}
 
@@ -701,7 +701,7 @@ public class GameManager : Singleton<GameManager> {
 		}
 
 		//закрываем дырки динамически при переходе, если внутри закрываем
-		if (GameManager.LevelSettings.HolesAutoChangeState == HoleAutoChangeStateMode.Manual && GameManager.LevelSettings.HolesManualClose != HoleManualCloseMode.Immediately) {
+		if (GameManager.LevelSettings.HolesAutoChangeState == HoleAutoChangeStateMode.Manual && GameManager.LevelSettings.HolesManualClose != HoleManualCloseMode.None) {
 			PlayerRing.CloseHoles(externalToInternal);
 		}
 

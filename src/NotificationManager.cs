@@ -1,7 +1,7 @@
 using System;
 using SmartLocalization;
 using System.Collections.Generic;
-using BraviNor.PlatformUtils;
+using static BraviNor.PlatformUtils;
 
 /// <summary>
 /// Schedules reminder notifications when the app is paused or quit, and cancels them when it starts

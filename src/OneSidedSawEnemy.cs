@@ -7,7 +7,7 @@ public class OneSidedSawEnemy : BaseEnemy
 
     public void InitOneSidedSawEnemy(EnemyIntervalSettings settings, float safeZone)
     {
-        var direction = Random.value < 0.5f ? RingMovingDirection.Clockwise : RingMovingDirection.CounterClockwise;
+        var direction = Random.value < 0.5f ? RingMovingDirection.ClockWise : RingMovingDirection.CounterClockWise;
 
         InitEnemy(10.0f, settings.SpeedSettings, direction, RingMovingType.Pendulum, safeZone);
     }

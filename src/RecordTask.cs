@@ -73,11 +73,4 @@ public class RecordTask : AbstractTask
 	}
 }
 
-public enum RecordTaskMode
-{
-	Constant,
-	Adaptive,
-	ToAdaptive
-}
-
 //----------------------------------------------------------------------------------------------

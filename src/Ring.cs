@@ -358,7 +358,7 @@ public class Ring : MonoBehaviour
         int realHolesCount = 0;
         var currentPositioningType = holesSettings.PositioningType;
         // Holes are placed with progressively looser spacing rules until at least one fits. The
-        // enum is incremented past each failed type and the loop stops once it passes Loosely. If
+        // enum is incremented past each failed type and the loop stops once it passes SuperTight. If
         // any hole is placed in a pass, later passes are skipped, so one crowded pass can yield
         // fewer holes than CountOnRadius.
         do
@@ -376,9 +376,9 @@ public class Ring : MonoBehaviour
                 }
             }
             // This relies on HolePositioningType values being ordered from strictest to loosest,
-            // ending at Loosely.
+            // ending at SuperTight.
             currentPositioningType = currentPositioningType + 1;
-        } while (holesCount > 0 && realHolesCount == 0 && currentPositioningType <= HolePositioningType.Loosely);
+        } while (holesCount > 0 && realHolesCount == 0 && currentPositioningType <= HolePositioningType.SuperTight);
 
         // A key is generated only if at least one hole was actually placed, since it opens them.
         if (realHolesCount > 0 && acs == HoleAutoChangeStateMode.Manual && hmo == HoleManualOpenMode.Key)
@@ -405,7 +405,7 @@ public class Ring : MonoBehaviour
     }
     private bool IsNewHoleInitialOpened(HoleAutoChangeStateMode acs, HoleManualOpenMode hmo, HoleAutoChangeStateInitialState acsis)
     {
-        if (acs == HoleAutoChangeStateMode.Opened)
+        if (acs == HoleAutoChangeStateMode.None)
             return true;
         else if (acs == HoleAutoChangeStateMode.Manual)
             return hmo == HoleManualOpenMode.Opened;

@@ -251,11 +251,11 @@ public static class RingObjectUtils {
         return dist;
     }
 
-    public static float AngleDistance(RingObject ro1, RingObject ro2) {
+    public static float AngleDistance(this RingObject ro1, RingObject ro2) {
         return AngleDistance(ro1.AnglePosition, ro2.AnglePosition);
     }
 
-    public static float AngleDistance(RingObject ro, float position) {
+    public static float AngleDistance(this RingObject ro, float position) {
         return AngleDistance(ro.AnglePosition, position);
     }
 
@@ -291,7 +291,7 @@ public static class RingObjectUtils {
 
     #region Color
 
-    public static Color GetRingObjectColor(RingObject ro, RingStyle style) {
+    public static Color GetRingObjectColor(this RingObject ro, RingStyle style) {
         if (ro == null || style == null)
             return Color.white;
 
@@ -334,7 +334,7 @@ public static class RingObjectUtils {
         return direction;
     }
 
-    public static RingMovingDirection GetRelativeSide(RingObject mainObject, RingObject relativeObject) {
+    public static RingMovingDirection GetRelativeSide(this RingObject mainObject, RingObject relativeObject) {
         // Equal positions count as clockwise.
         if (mainObject.AnglePosition == relativeObject.AnglePosition)
             return RingMovingDirection.ClockWise;

@@ -145,7 +145,7 @@ public class TwoSidedSawEnemy : BaseEnemy
         // The parent must be set before InitEnemy so overridden getters already redirect to it.
         ParentSawSide = parentSawSide;
 
-        var direction = Random.value < 0.5f ? RingMovingDirection.Clockwise : RingMovingDirection.CounterClockwise;
+        var direction = Random.value < 0.5f ? RingMovingDirection.ClockWise : RingMovingDirection.CounterClockWise;
         InitEnemy(10.0f, settings.SpeedSettings, direction, RingMovingType.Pendulum, safeZone);
     }
 
