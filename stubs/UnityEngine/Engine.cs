@@ -219,9 +219,16 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Errors.Add(e.InnerException);
-				Print("Exception in " + b.GetType().Name + "." + name + ": " + e.InnerException);
+				Report(b.GetType().Name + "." + name, e.InnerException);
 			}
+		}
+
+		/// <summary>Logs an exception thrown by the game's code and goes on, as Unity does.</summary>
+		public static void Report(string where, Exception e)
+		{
+			Errors.Add(e);
+			var frame = (e.StackTrace ?? "").Split('\n').FirstOrDefault(l => l.Contains(".cs:")) ?? "";
+			Print("[exception] " + where + ": " + e.GetType().Name + ": " + e.Message + " " + frame.Trim());
 		}
 
 		private static MethodInfo FindMethod(Type type, string name, int parameters)
