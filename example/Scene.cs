@@ -231,7 +231,7 @@ public static class Scene
 		level.FixedRings = false;
 		level.DescriptionKey = "level_" + id + "_Description";
 		level.HolesSettingsList = new List<HolesSettings> {
-			new HolesSettings { RingsInterval = Range(0, 10000), CountOnRadius = Count(3 - Math.Min(difficulty, 2), 3 - Math.Min(difficulty, 2)), Size = Count(40, 50), SafeZone = 10f }
+			new HolesSettings { RingsInterval = Range(0, 10000), CountOnRadius = Count(3 - Math.Min(difficulty, 2), 3 - Math.Min(difficulty, 2)), Size = Count(30, 40), SafeZone = 5f }
 		};
 		level.PlayerSpeedSettings = new SpeedSettings {
 			SpeedType = MoveableSpeedType.DynamicByRings, StartSpeed = Count(80 + 10 * difficulty, 80 + 10 * difficulty),
@@ -435,6 +435,9 @@ public static class Scene
 		prefabs[typeName] = prefab;
 		var component = AddComponent(prefab, type);
 		Fill(component);
+		if (component is Ring ring)
+			foreach (var part in Engine.Objects.Where(o => o.transform.parent != null && o.transform.parent.gameObject == prefab).SelectMany(o => o.components.OfType<RingAttachedObject>()))
+				Set(part, "parentRing", ring);
 		if (component is BaseEnemy enemy && component.GetType() != typeof(CircleEnemy))
 		{
 			var fix = prefab.AddComponent<AnimatorFix>();

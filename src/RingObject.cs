@@ -316,10 +316,10 @@ public static class RingObjectUtils {
     #region Radius & Moving
 
     /// <summary>
-    /// Base becomes Internal, but Internal becomes External and not Base.
+    /// External becomes Internal and Internal becomes External; Base stays.
     /// </summary>
     public static RingRadiusType GetOppositeRadius(RingRadiusType radiusType) {
-        if (radiusType == RingRadiusType.Base)
+        if (radiusType == RingRadiusType.External)
             return RingRadiusType.Internal;
         if (radiusType == RingRadiusType.Internal)
             return RingRadiusType.External;
