@@ -14,6 +14,14 @@ public class Session
 {
 	public const float FrameTime = 1f / 60f;
 
+	/// <summary>The buttons wired to a handler that the game switches off at times.</summary>
+	private static readonly Dictionary<string, string> Buttons = new Dictionary<string, string> {
+		{ "StaticTutorialPopup.OnCloseClicked", "CloseButton" }, { "TutorialManager.OnOverlayClicked", "TutorialButton" },
+		{ "ContinueGamePopup.OnCloseClicked", "Background" }, { "RecordPopup.OnCloseClicked", "Background" },
+		{ "TaskCompletedPopup.OnCloseClicked", "Background" }, { "MissionCompletedPopup.OnCloseClicked", "Background" },
+		{ "DailyRewardPopup.OnCloseClicked", "BackCloseButton" }
+	};
+
 	public bool Running { get; private set; } = true;
 
 	public Session(string prefsPath, int seed, bool developerBuild)
@@ -111,6 +119,15 @@ public class Session
 			return;
 		}
 		var component = objects[n - 1];
+		if (Buttons.TryGetValue(component.GetType().Name + "." + methodName, out var buttonField))
+		{
+			var button = ((Component)Scene.Get(component, buttonField)).GetComponent<Button>();
+			if (!button.enabled || !button.interactable)
+			{
+				Engine.Out.WriteLine("(the button is disabled)");
+				return;
+			}
+		}
 		var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == methodName);
 		if (method == null)
 		{

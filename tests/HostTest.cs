@@ -28,6 +28,30 @@ public abstract class HostTest : IDisposable
 		return Output.ToString().Substring(from);
 	}
 
+	protected static GameManager GameManager { get { return Singleton<GameManager>.Instance; } }
+
+	/// <summary>Taps every 0.6 s until the condition holds; fails after a minute of game time.</summary>
+	protected void TapUntil(Func<bool> condition)
+	{
+		for (int i = 0; i < 100 && !condition(); i++)
+			Run("tap", "wait 0.6");
+		Xunit.Assert.True(condition());
+	}
+
+	/// <summary>Waits until the player is over an open hole of its ring, then jumps through it.</summary>
+	protected void JumpThroughHole()
+	{
+		var player = GameManager.Player;
+		var ring = player.ParentRing;
+		for (int i = 0; i < 3000 && player.ParentRing == ring && GameManager.GameState == GameState.Playing; i++)
+		{
+			bool over = player.RingRadiusType == RingRadiusType.External && System.Linq.Enumerable.Any(ring.GetInternalHoles(),
+				h => h.OpenPercent == 1f && RingObjectUtils.AngleDistance(h, player.AnglePosition + (int)player.RingMovingDirection) < h.ActualAngleSize / 4f);
+			Run(over ? "tap" : "wait 0.016");
+		}
+		Run("wait 0.2");
+	}
+
 	public void Dispose()
 	{
 		Game?.Quit();
