@@ -158,8 +158,9 @@ public class Session
 			sb.AppendLine("popups: " + string.Join(", ", popups));
 		foreach (var shown in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(c => c is BaseScreen || c is BasePopup))
 		{
-			var marks = shown.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.Where(f => f.FieldType == typeof(GameObject) && f.DeclaringType.Namespace != "UnityEngine" && f.Name != "UIScreen" && f.GetValue(shown) is GameObject g && g != null && g.activeInHierarchy).Select(f => f.Name).ToList();
+			var fields = shown.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.DeclaringType.Namespace != "UnityEngine");
+			var marks = fields.Where(f => f.Name != "UIScreen" && f.GetValue(shown) is GameObject g && g != null && g.activeInHierarchy).Select(f => f.Name)
+				.Concat(fields.Where(f => f.GetValue(shown) is Image i && i != null && i.gameObject.activeInHierarchy && i.sprite != null).Select(f => f.Name + "(" + ((Image)f.GetValue(shown)).sprite.name + ")")).ToList();
 			if (marks.Count > 0)
 				sb.AppendLine(shown.GetType().Name + " shows: " + string.Join(", ", marks));
 		}
