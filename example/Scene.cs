@@ -89,6 +89,13 @@ public static class Scene
 		var tutorial = (TutorialManager)Get(game, "TutorialManager");
 		Set(tutorial, "Masks", Enumerable.Range(0, 3).Select(i => Child(tutorial.transform, "Mask" + i, true)).ToList());
 
+		var view = Engine.Objects.Select(o => o.GetComponent<ViewManager>()).First(v => v != null);
+		var settings = ((Component)Get(Get(view, "SettingsPopup"), "Body")).transform;
+		Switch<SoundButton>(settings, "Sound");
+		Switch<MusicButton>(settings, "Music");
+		Label(((Component)Get(view, "MainScreen")).transform, "PlayLabel", "main_Play");
+		Label(((Component)Get(view, "MissionsPopup")).transform, "MissionsTitle", "main_Missions");
+
 		foreach (var go in Engine.Objects.ToArray())
 		{
 			if (go.GetComponent<BaseScreen>() != null || go.GetComponent<BasePopup>() != null || go.GetComponent<ScreenShaker>() != null
@@ -98,6 +105,19 @@ public static class Scene
 		foreach (var button in Engine.Objects.Where(o => o.GetComponent<Button>() != null && o.name == "Background").Select(o => o.GetComponent<Button>()))
 			button.enabled = false;
 		return root;
+	}
+
+	private static void Switch<T>(Transform parent, string name) where T : SwitchButton
+	{
+		var button = Add<T>(parent, name + "Button");
+		Set(button, "stateSprites", new List<Sprite> { new Sprite { name = name + "Off" }, new Sprite { name = name + "On" } });
+	}
+
+	private static void Label(Transform parent, string name, string key)
+	{
+		var label = Child(parent, name, true);
+		label.AddComponent<Text>();
+		label.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = key;
 	}
 
 	private static Transform Themes(Transform root)
@@ -329,7 +349,8 @@ public static class Scene
 	private static T Add<T>(Transform parent, string name) where T : Component
 	{
 		var component = Child(parent, name, parent.GetComponent<RectTransform>() != null || IsUi(typeof(T))).AddComponent<T>();
-		Fill(component);
+		if (!IsData(typeof(T)))
+			Fill(component);
 		return component;
 	}
 
@@ -405,7 +426,8 @@ public static class Scene
 			}
 			return go.transform;
 		}
-		if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !IsData(type))
+		bool singleton = type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>);
+		if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !IsData(type) && !singleton)
 		{
 			var go = Child(owner, name, ui || IsUi(type));
 			var component = AddComponent(go, type);
@@ -422,8 +444,7 @@ public static class Scene
 
 	private static bool IsData(Type type)
 	{
-		return type == typeof(Ring) || type == typeof(LevelSettings) || type == typeof(GameTheme) || typeof(AbstractTask).IsAssignableFrom(type)
-			|| type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>);
+		return type == typeof(Ring) || type == typeof(LevelSettings) || type == typeof(GameTheme) || typeof(AbstractTask).IsAssignableFrom(type);
 	}
 
 	private static GameObject Prefab(string typeName)

@@ -166,6 +166,8 @@ public class Session
 		}
 		foreach (var text in Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Text>()).Where(t => t != null && !string.IsNullOrEmpty(t.text)))
 			sb.AppendLine("  " + Path(text.transform) + ": " + text.text.Replace("\n", " / "));
+		if (Engine.Objects.Any(o => o.activeInHierarchy && o.GetComponent<ScreenShaker>() != null))
+			sb.AppendLine("(the screen shakes)");
 		foreach (var label in Engine.Labels)
 			sb.AppendLine("label: " + label);
 		var game = Singleton<GameManager>.Instance;
