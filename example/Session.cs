@@ -122,7 +122,7 @@ public class Session
 		if (Buttons.TryGetValue(component.GetType().Name + "." + methodName, out var buttonField))
 		{
 			var button = ((Component)Scene.Get(component, buttonField)).GetComponent<Button>();
-			if (!button.enabled || !button.interactable)
+			if (!button.gameObject.activeInHierarchy || !button.enabled || !button.interactable)
 			{
 				Engine.Out.WriteLine("(the button is disabled)");
 				return;
