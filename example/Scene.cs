@@ -484,7 +484,7 @@ public static class Scene
 		throw new MissingFieldException(target.GetType().Name, name);
 	}
 
-	internal static void Set(object target, string name, object value) { FieldOf(target, name).SetValue(target, value); }
+	public static void Set(object target, string name, object value) { FieldOf(target, name).SetValue(target, value); }
 
-	internal static object Get(object target, string name) { return FieldOf(target, name).GetValue(target); }
+	public static object Get(object target, string name) { return FieldOf(target, name).GetValue(target); }
 }
