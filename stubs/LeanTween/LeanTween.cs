@@ -8,10 +8,6 @@ using UnityEngine.UI;
 
 public enum LeanTweenType
 {
-	linear,
-	easeOutQuad,
-	easeOutCubic,
-	easeOutQuart,
 	easeInCirc,
 	easeOutCirc
 }
@@ -27,7 +23,7 @@ public class LTDescr
 	internal bool cancelled;
 	internal Action onComplete;
 	internal Action<bool> setRecursiveAction;
-	private LeanTweenType ease = LeanTweenType.linear;
+	private Func<float, float> ease = t => t;
 	private int legsLeft = 1;
 	private bool backwards;
 
@@ -41,10 +37,18 @@ public class LTDescr
 
 	public int uniqueId { get; private set; }
 
-	public LTDescr setEase(LeanTweenType easeType) { ease = easeType; return this; }
-	public LTDescr setEaseOutQuad() { return setEase(LeanTweenType.easeOutQuad); }
-	public LTDescr setEaseOutCubic() { return setEase(LeanTweenType.easeOutCubic); }
-	public LTDescr setEaseOutQuart() { return setEase(LeanTweenType.easeOutQuart); }
+	public LTDescr setEase(LeanTweenType easeType)
+	{
+		if (easeType == LeanTweenType.easeInCirc)
+			ease = t => 1f - (float)Math.Sqrt(1f - t * t);
+		else
+			ease = t => (float)Math.Sqrt(1f - (t - 1f) * (t - 1f));
+		return this;
+	}
+
+	public LTDescr setEaseOutQuad() { ease = t => 1f - (1f - t) * (1f - t); return this; }
+	public LTDescr setEaseOutCubic() { ease = t => 1f - (float)Math.Pow(1f - t, 3); return this; }
+	public LTDescr setEaseOutQuart() { ease = t => 1f - (float)Math.Pow(1f - t, 4); return this; }
 
 	/// <summary>Goes there and back the given number of times; 0 or less loops for ever.</summary>
 	public LTDescr setLoopPingPong(int loops) { legsLeft = loops > 0 ? loops * 2 : -1; return this; }
@@ -64,7 +68,7 @@ public class LTDescr
 			return true;
 		passed += deltaTime;
 		float ratio = time <= 0f ? 1f : Math.Min(passed / time, 1f);
-		float eased = Ease(backwards ? 1f - ratio : ratio);
+		float eased = ease(backwards ? 1f - ratio : ratio);
 		apply?.Invoke(eased);
 		if (ratio < 1f)
 			return false;
@@ -77,19 +81,6 @@ public class LTDescr
 			return false;
 		}
 		return true;
-	}
-
-	private float Ease(float t)
-	{
-		switch (ease)
-		{
-			case LeanTweenType.easeOutQuad: return 1f - (1f - t) * (1f - t);
-			case LeanTweenType.easeOutCubic: return 1f - (float)Math.Pow(1f - t, 3);
-			case LeanTweenType.easeOutQuart: return 1f - (float)Math.Pow(1f - t, 4);
-			case LeanTweenType.easeInCirc: return 1f - (float)Math.Sqrt(1f - t * t);
-			case LeanTweenType.easeOutCirc: return (float)Math.Sqrt(1f - (t - 1f) * (t - 1f));
-			default: return t;
-		}
 	}
 }
 

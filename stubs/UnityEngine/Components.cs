@@ -20,8 +20,7 @@ namespace UnityEngine
 	public enum SpriteMaskInteraction
 	{
 		None = 0,
-		VisibleInsideMask = 1,
-		VisibleOutsideMask = 2
+		VisibleInsideMask = 1
 	}
 
 	public class SpriteRenderer : Renderer
@@ -144,8 +143,9 @@ namespace UnityEngine
 
 	public class TextGenerationSettings
 	{
-		public int fontSize;
-		public int resizeTextMinSize;
+		internal int fontSize;
+
+		public int resizeTextMinSize { get; internal set; }
 	}
 
 	public class TextGenerator

@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public static class Engine
+	internal static class Engine
 	{
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		private static readonly List<Object> pendingDestroy = new List<Object>();

@@ -47,33 +47,33 @@ namespace UnityEngine
 			float distance = Distance(current, target);
 			if (distance <= maxDistanceDelta || distance == 0f)
 				return target;
-			return current + (target - current) * (maxDistanceDelta / distance);
+			return Add(current, Subtract(target, current) * (maxDistanceDelta / distance));
 		}
 
 		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		internal static Vector3 Add(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		internal static Vector3 Subtract(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Quaternion
 	{
-		public float x;
-		public float y;
-		public float z;
-		public float w;
+		internal float x;
+		internal float y;
+		internal float z;
+		internal float w;
 
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		internal static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
 		/// <summary>Rotates z degrees around z, then x around x, then y around y, as Unity does.</summary>
 		public static Quaternion Euler(float x, float y, float z)
 		{
-			return Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
+			return Multiply(Multiply(Axis(y, 0, 1, 0), Axis(x, 1, 0, 0)), Axis(z, 0, 0, 1));
 		}
 
 		private static Quaternion Axis(float degrees, float ax, float ay, float az)
@@ -105,7 +105,7 @@ namespace UnityEngine
 
 		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		public static Quaternion operator *(Quaternion a, Quaternion b)
+		internal static Quaternion Multiply(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -114,9 +114,9 @@ namespace UnityEngine
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 		}
 
-		public static Vector3 operator *(Quaternion q, Vector3 v)
+		internal static Vector3 Rotate(Quaternion q, Vector3 v)
 		{
-			var p = q * new Quaternion(v.x, v.y, v.z, 0) * Inverse(q);
+			var p = Multiply(Multiply(q, new Quaternion(v.x, v.y, v.z, 0)), Inverse(q));
 			return new Vector3(p.x, p.y, p.z);
 		}
 	}
@@ -157,12 +157,13 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x;
-		public float y;
-		public float width;
-		public float height;
+		private float x;
+		private float y;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+		public float width { get; }
+		public float height { get; }
 
 		public static Rect zero { get { return new Rect(0, 0, 0, 0); } }
 

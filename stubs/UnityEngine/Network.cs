@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public class AsyncOperation
 	{
-		public bool isDone { get { return true; } }
 	}
 
 	public class WWWForm

@@ -102,7 +102,7 @@ namespace UnityEngine
 
 		public bool activeSelf { get { return active; } }
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get { return active && !destroyed && (transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy); }
 		}

@@ -15,18 +15,13 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Space = 32
 	}
 
 	public enum TouchPhase
 	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
+		Began = 0
 	}
 
 	public struct Touch
@@ -77,7 +72,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		/// <summary>Half the visible world height, as Unity's orthographic camera.</summary>
-		public float orthographicSize = 5f;
+		internal float orthographicSize = 5f;
 
 		public Color backgroundColor { get; set; }
 
@@ -223,7 +218,6 @@ namespace UnityEngine
 
 	public enum FontStyle
 	{
-		Normal = 0,
 		Bold = 1
 	}
 

@@ -15,11 +15,11 @@ namespace UnityEngine
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Transform parent { get { return parentTransform; } }
+		internal Transform parent { get { return parentTransform; } }
 
-		public Quaternion rotation
+		internal Quaternion rotation
 		{
-			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			get { return parentTransform == null ? localRotation : Quaternion.Multiply(parentTransform.rotation, localRotation); }
 		}
 
 		public Vector3 lossyScale
@@ -35,19 +35,19 @@ namespace UnityEngine
 
 		internal Vector3 TransformPoint(Vector3 point)
 		{
-			return position + rotation * Vector3.Scale(lossyScale, point);
+			return Vector3.Add(position, Quaternion.Rotate(rotation, Vector3.Scale(lossyScale, point)));
 		}
 
 		internal Vector3 InverseTransformPoint(Vector3 point)
 		{
 			var s = lossyScale;
-			var p = Quaternion.Inverse(rotation) * (point - position);
+			var p = Quaternion.Rotate(Quaternion.Inverse(rotation), Vector3.Subtract(point, position));
 			return new Vector3(s.x == 0 ? 0 : p.x / s.x, s.y == 0 ? 0 : p.y / s.y, s.z == 0 ? 0 : p.z / s.z);
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
+			localRotation = Quaternion.Multiply(localRotation, Quaternion.Euler(xAngle, yAngle, zAngle));
 		}
 
 		public void SetParent(Transform p)
@@ -64,7 +64,7 @@ namespace UnityEngine
 			if (worldPositionStays)
 			{
 				position = worldPosition;
-				localRotation = p == null ? worldRotation : Quaternion.Inverse(p.rotation) * worldRotation;
+				localRotation = p == null ? worldRotation : Quaternion.Multiply(Quaternion.Inverse(p.rotation), worldRotation);
 				var ps = p == null ? Vector3.one : p.lossyScale;
 				localScale = new Vector3(ps.x == 0 ? 0 : worldScale.x / ps.x, ps.y == 0 ? 0 : worldScale.y / ps.y, ps.z == 0 ? 0 : worldScale.z / ps.z);
 			}
