@@ -261,7 +261,7 @@ public abstract class MoveableRingObject : RingObject {
     }
 
     protected void IncreaseSpeedByTime() {
-        if (SpeedSettings.SpeedType != MoveableSpeedType.DynamicByTime || speedTimer > SpeedSettings.MaxSpeedTime)
+        if (SpeedSettings.SpeedType != MoveableSpeedType.DynamicByTime)
             return;
 
         // Sets exactly MaxSpeed once, then sets the timer to -1 so UpdateRAObject stops counting.

@@ -14,10 +14,10 @@ public class ArcadeRuleTests : HostTest
 			Run("click GameScreen.GodModeClicked");
 	}
 
-	private T Spawn<T>(string prefab, Ring ring, RingRadiusType radius, float angle, RingMovingType moving = RingMovingType.Normal, float speed = 0f) where T : BaseEnemy
+	private T Spawn<T>(string prefab, Ring ring, RingRadiusType radius, float angle, RingMovingType moving = RingMovingType.Normal, float speed = 0f, SpeedSettings? speedSettings = null) where T : BaseEnemy
 	{
 		var enemy = Object.Instantiate((GameObject)Scene.Get(Scene.Get(GameManager, "EnemiesManager"), prefab)).GetComponent<T>();
-		var settings = new EnemyIntervalSettings { SpeedSettings = new SpeedSettings { StartSpeed = new MinMaxInterval { Min = (int)speed, Max = (int)speed }, MaxSpeed = speed } };
+		var settings = new EnemyIntervalSettings { SpeedSettings = speedSettings ?? new SpeedSettings { StartSpeed = new MinMaxInterval { Min = (int)speed, Max = (int)speed }, MaxSpeed = speed } };
 		if (enemy is CircleEnemy ball)
 			ball.InitBallEnemy(settings, moving, 0);
 		else
@@ -42,6 +42,20 @@ public class ArcadeRuleTests : HostTest
 		Assert.Equal(1, GameManager.PlayerScore);
 		Assert.True(player.AngleSpeed > speed);
 		Assert.Contains("ScoreNoRecordText: 1", Run("show"));
+	}
+
+	[Fact]
+	public void AnEnemySpeedingUpByTimeReachesItsMaximumAtTheGivenTime()
+	{
+		StartRun(godMode: true);
+		var ring = GameManager.Player.ParentRing.NextRing.NextRing;
+		var enemy = Spawn<CircleEnemy>("CircleEnemyPrefab", ring, RingRadiusType.External, 0f, speedSettings: new SpeedSettings {
+			SpeedType = MoveableSpeedType.DynamicByTime, StartSpeed = new MinMaxInterval { Min = 20, Max = 20 }, MaxSpeed = 60f, MaxSpeedTime = 2f });
+		Assert.Equal(20f, enemy.AngleSpeed);
+		Run("wait 1");
+		Assert.InRange(enemy.AngleSpeed, 35f, 45f);
+		Run("wait 1.1");
+		Assert.Equal(60f, enemy.AngleSpeed);
 	}
 
 	[Fact]

@@ -56,7 +56,7 @@ public class EngineTests : HostTest
 	{
 		Start();
 		PlayerData.TutorialCompleted = true;
-		Run("click MainScreen.OnMainArcadeClicked", "wait 2", "click MainScreen.OnThemesClicked");
+		Run("click MainScreen.OnThemesClicked", "wait 1", "back", "wait 1", "click MainScreen.OnMainArcadeClicked", "wait 2");
 		var rings = (System.Collections.Generic.List<Ring>)Scene.Get(GameManager, "rings");
 		Assert.Equal(rings.Count, rings.Select(r => Scene.Get(r, "BaseRadius")).Distinct().Count());
 		foreach (var ring in rings.Take(3))
@@ -66,6 +66,10 @@ public class EngineTests : HostTest
 			foreach (var hole in ring.GetInternalHoles())
 				Assert.Equal(hole.transform, ((Component)Scene.Get(hole, "LeftSide")).transform.parent);
 		}
+		var items = Engine.Objects.Select(o => o.GetComponent<PlayerItem>()).Where(i => i != null && i.name == "PlayerItem(Clone)").ToList();
+		Assert.Equal(5, items.Count);
+		foreach (var item in items)
+			Assert.Equal(item.transform, ((Component)Scene.Get(item, "PriceBlock")).transform.parent);
 	}
 
 	[Fact]

@@ -59,6 +59,7 @@ public class MissionTests : HostTest
 		Assert.Contains("== screen: MainScreen", screen);
 		Assert.Contains("popups: MissionsPopup", screen);
 		Assert.False(PlayerData.IsMissionCompleted("BeatTheClock"));
+		Assert.Equal(1, PlayerData.GetMissionTries("BeatTheClock"));
 		Assert.Contains("[analytics] MissionFailed / BeatTheClock / TimeOut", Output.ToString());
 	}
 }
