@@ -33,7 +33,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 	{
 		if (dryRun)
 			return;
-		Engine.Out.WriteLine("[analytics] " + builder.category + " / " + builder.action + " / " + builder.label
+		Engine.Print("[analytics] " + builder.category + " / " + builder.action + " / " + builder.label
 			+ string.Concat(builder.dimensions.Select(d => " cd" + d.Key + "=" + d.Value)));
 	}
 }

@@ -129,7 +129,7 @@ public class LeanTween : MonoBehaviour
 	public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time)
 	{
 		var from = gameObject.transform.localPosition;
-		return Add(gameObject, time, t => gameObject.transform.localPosition = Lerp(from, to, t));
+		return Add(gameObject, time, t => gameObject.transform.localPosition = Vector3.Lerp(from, to, t));
 	}
 
 	public static LTDescr moveY(RectTransform rectTrans, float to, float time)
@@ -154,7 +154,7 @@ public class LeanTween : MonoBehaviour
 	private static LTDescr scale(Transform transform, Vector3 to, float time)
 	{
 		var from = transform.localScale;
-		return Add(transform, time, t => transform.localScale = Lerp(from, to, t));
+		return Add(transform, time, t => transform.localScale = Vector3.Lerp(from, to, t));
 	}
 
 	/// <summary>Fades the graphic's colour alpha, and its children's unless setRecursive(false).</summary>
@@ -210,10 +210,5 @@ public class LeanTween : MonoBehaviour
 		foreach (Transform child in root)
 			list.AddRange(Graphics(child));
 		return list;
-	}
-
-	private static Vector3 Lerp(Vector3 from, Vector3 to, float t)
-	{
-		return new Vector3(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t, from.z + (to.z - from.z) * t);
 	}
 }
