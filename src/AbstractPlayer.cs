@@ -149,6 +149,8 @@ public abstract class AbstractPlayer : MoveableRingObject
                 // hole.
                 if (distance >= ActualAngleSize / 2f * 0.5f)
                 {
+					// A hole passed by a tap is the used hole too, like one fallen through.
+					LastUsedHole = hole;
 					return true;
                 }
             }

@@ -346,14 +346,12 @@ public class MainScreen : BaseScreen
 
     public void ShowMissionsHighlight()
     {
-        // The highlight shows at most once, but the flag is set even when missions are locked, so
-        // a player who unlocks them later never sees it.
+        // The highlight shows at most once, after the missions are unlocked.
         if (PlayerData.MissionsUnlocked && !PlayerData.MissionsHighlightShowed)
         {
             MissionsHighlight.SetActive(true);
+            PlayerData.MissionsHighlightShowed = true;
         }
-
-        PlayerData.MissionsHighlightShowed = true;
     }
 
     public void HideAllHighlights()

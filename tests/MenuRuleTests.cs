@@ -69,7 +69,7 @@ public class MenuRuleTests : HostTest
 	public void DailyValuesAreSentOnceADayAfterTheFirst()
 	{
 		Start();
-		PlayerPrefsUtils.SetDateTime(Bravinor.ConsoleUtils.FirstLaunchDatePrefsKey, DateTime.UtcNow.AddDays(-2));
+		PlayerPrefsUtils.SetDateTime(Bravinor.ConsoleUtils.FirstLaunchDatePrefsKey, DateTime.Now.AddDays(-2));
 		Game.Quit();
 		Start();
 		Assert.Contains("[analytics] DailyCoins / 2 / 0", Output.ToString());
@@ -78,6 +78,24 @@ public class MenuRuleTests : HostTest
 		Output.GetStringBuilder().Clear();
 		Start();
 		Assert.DoesNotContain("DailyCoins", Output.ToString());
+	}
+
+	[Fact]
+	public void AFirstLaunchIsDayZeroWhereTheLocalDateIsNotTheUtcDate()
+	{
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", DateTime.UtcNow.Hour < 12 ? "Etc/GMT+12" : "Etc/GMT-14");
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			Start();
+			Assert.Contains("[analytics] GameLaunch / 0 / 0", Output.ToString());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", zone);
+			TimeZoneInfo.ClearCachedData();
+		}
 	}
 
 	[Fact]

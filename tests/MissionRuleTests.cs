@@ -91,6 +91,22 @@ public class MissionRuleTests : HostTest
 	}
 
 	[Fact]
+	public void AHolePassedByATapClosesBehindAndCoinsLeftThereLoseAtOnce()
+	{
+		Play("CollectCoins");
+		Run("wait 1");
+		JumpThroughHole();
+		Run("tap", "wait 1");
+		var hole = Rings[1].GetInternalHoles().Single();
+		JumpThroughHole();
+		Run("wait 0.3");
+		Assert.Same(Rings[2], GameManager.Player.ParentRing);
+		Assert.Equal(0f, hole.OpenPercent);
+		Assert.Equal(GameState.Paused, GameManager.GameState);
+		Assert.Contains("MissionFailedRing / CollectCoins / 2", Run("wait 2"));
+	}
+
+	[Fact]
 	public void KeysOpenTheirRingAndTheRemoteKeyOpensTheFinalHole()
 	{
 		Play("RemoteKey");

@@ -62,6 +62,11 @@ public class TaskTests : HostTest
 		Assert.Equal(100 + GameManager.PlayerCollectedCoinsFinal, PlayerData.CoinsCount);
 		Assert.Contains("[analytics] TaskCompleted / ScoreFive", Output.ToString());
 		Run("wait 1", "click TaskCompletedPopup.OnCloseClicked", "wait 1");
-		Assert.DoesNotContain("TaskCompletedPopup", Run("show"));
+		string main = Run("show");
+		Assert.DoesNotContain("TaskCompletedPopup", main);
+		Assert.Contains("MissionsHighlight", main);
+		Game.Quit();
+		Start();
+		Assert.DoesNotContain("MissionsHighlight", Run("wait 1", "show"));
 	}
 }

@@ -38,8 +38,8 @@ namespace Bravinor
                 IsFirstLaunch = true;
                 PlayerPrefs.SetInt(FirstLaunchPrefsKey, 1);
 
-                // The first-launch date is stored in UTC.
-                PlayerPrefsUtils.SetDateTime(FirstLaunchDatePrefsKey, DateTime.UtcNow);
+                // The first-launch date is stored in device local time, like ServerTime.
+                PlayerPrefsUtils.SetDateTime(FirstLaunchDatePrefsKey, ServerTime);
             }
             else
             {
