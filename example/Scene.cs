@@ -23,6 +23,14 @@ public static class Scene
 		"FinalRingMarkOutside", "ActiveTaskBlock", "GodModeText", "ComeTomorrowBlock", "DeathEffect", "ShieldEffect"
 	};
 
+	/// <summary>Parts that sit inside another part of their owner, so hiding that part hides them too.</summary>
+	private static readonly Dictionary<string, string> Inside = new Dictionary<string, string> {
+		{ "MissionStartPopup.RecommendedPlayerIcon", "RecommendedPlayerBlock" }, { "MissionStartPopup.RecommendedPlayerDescription", "RecommendedPlayerBlock" },
+		{ "MainScreen.ProgressBarText", "ProgressBar" }, { "MainScreen.ProgressBarFillImage", "ProgressBar" }, { "MainScreen.ProgressBarRewardIcon", "ProgressBar" },
+		{ "BaseRewardPopup.RewardCoinsText", "CoinsBlock" }, { "ThemePurchasePopup.PriceBlock", "PriceButton" }, { "PlayerPurchasePopup.PriceBlock", "PriceButton" },
+		{ "TutorialManager.TutorialText", "TutorialOverlayUI" }, { "TutorialManager.TutorialButton", "TutorialOverlayUI" }
+	};
+
 	private static Transform prefabsRoot;
 	private static Dictionary<string, GameObject> prefabs;
 
@@ -95,6 +103,13 @@ public static class Scene
 		Switch<MusicButton>(settings, "Music");
 		Label(((Component)Get(view, "MainScreen")).transform, "PlayLabel", "main_Play");
 		Label(((Component)Get(view, "MissionsPopup")).transform, "MissionsTitle", "main_Missions");
+		// The arcade intro has no title; only the mission intro has one.
+		var arcadeIntro = Get(Get(view, "GameScreen"), "FakeArcadeBlock");
+		UnityEngine.Object.Destroy(((Component)Get(arcadeIntro, "TitleText")).gameObject);
+		Set(arcadeIntro, "TitleText", null);
+		var missionItem = Prefab("MissionItem").GetComponent<MissionItem>();
+		Set(missionItem, "NotCompletedColor", Color.white);
+		Set(missionItem, "CompletedColor", new Color(0.3f, 0.8f, 0.3f, 1f));
 
 		foreach (var go in Engine.Objects.ToArray())
 		{
@@ -216,11 +231,6 @@ public static class Scene
 		var key = Mission(missions, "RemoteKey", 5, LevelInfoPanel.RingsTillFinish);
 		key.FinalHoleRule = FinalHoleRule.RemoteKey;
 		key.RemoteKeyRingIndex = 1;
-		key.HolesAutoChangeState = HoleAutoChangeStateMode.Manual;
-		key.HolesManualOpen = HoleManualOpenMode.Key;
-		key.HolesManualOpeningTime = 0.3f;
-		key.HolesManualClose = HoleManualCloseMode.CloseAllHoles;
-		key.HolesManualClosingTime = 0.3f;
 		key.FinalHoleManualOpeningTime = 0.3f;
 		key.RecommendedPlayer = player[1];
 
@@ -237,9 +247,12 @@ public static class Scene
 		cycled.FinalHoleAutoChangeStateClosedTime = 1f;
 		cycled.FinalHoleAutoChangeStateChangeTime = 0.3f;
 
-		var outward = Mission(missions, "Outward", 5, LevelInfoPanel.RingsTillFinish);
+		var outward = Mission(missions, "Outward", 6, LevelInfoPanel.RingsTillFinish);
 		outward.LevDir = LevelDirectionMode.OutsideRings;
 		outward.StartRing = 4;
+		// Ring 5 gives the start ring a next ring, so the player can jump there; the start ring has
+		// no holes down to it.
+		outward.HolesSettingsList[0].RingsInterval = Range(0, 3);
 		outward.OneSidedSawStaticSettings = Enemies(Range(1, 3), 1, 0f);
 	}
 
@@ -387,18 +400,27 @@ public static class Scene
 	{
 		bool ui = component.GetComponent<RectTransform>() != null;
 		var fields = AllFields(component.GetType()).ToList();
-		// A text goes inside the block of the same name, so hiding the block hides the text.
-		foreach (var field in fields.OrderBy(f => f.Name.EndsWith("Text")))
+		// A text goes inside the block of the same name, and the parts listed in Inside inside
+		// theirs, so hiding the block hides them.
+		foreach (var field in fields.OrderBy(f => Container(f) != null))
 		{
 			var current = field.GetValue(component);
 			if (current is UnityEngine.Object o ? o != null : current != null)
 				continue;
-			var block = fields.FirstOrDefault(f => field.Name.EndsWith("Text") && f.Name == field.Name.Substring(0, field.Name.Length - 4) + "Block");
+			string container = Container(field);
+			var block = fields.FirstOrDefault(f => f.Name == container);
 			var parent = block?.GetValue(component) is GameObject g ? g.transform : block?.GetValue(component) is Component c ? c.transform : component.transform;
 			var value = Make(field.FieldType, field.Name, parent, ui);
 			if (value != null)
 				field.SetValue(component, value);
 		}
+	}
+
+	private static string Container(FieldInfo field)
+	{
+		if (Inside.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var name))
+			return name;
+		return field.Name.EndsWith("Text") ? field.Name.Substring(0, field.Name.Length - 4) + "Block" : null;
 	}
 
 	private static object Make(Type type, string name, Transform owner, bool ui)

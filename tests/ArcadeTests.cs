@@ -12,7 +12,10 @@ public class ArcadeTests : HostTest
 		Assert.Contains("popups: StaticTutorialPopup", screen);
 		Assert.True(PlayerData.TutorialCompleted);
 		Assert.Contains("(the button is disabled)", Run("wait 0.5", "click StaticTutorialPopup.OnCloseClicked"));
-		Run("wait 4", "click StaticTutorialPopup.OnCloseClicked", "wait 2");
+		string intro = Run("wait 4", "click StaticTutorialPopup.OnCloseClicked", "wait 0.5", "show");
+		Assert.Contains("GameScreen/DescriptionText: Arcade", intro);
+		Assert.DoesNotContain("TitleText", intro);
+		Run("wait 1.5");
 		Assert.Equal(GameState.Playing, GameManager.GameState);
 		Assert.Contains("ActiveTaskText: Score 5", Run("show"));
 

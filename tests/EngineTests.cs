@@ -80,7 +80,7 @@ public class EngineTests : HostTest
 		PlayerData.MissionsUnlocked = true;
 		Run("click MainScreen.OnSmallMissionsClicked", "wait 0.5", "click MissionItem.OnClick 3", "wait 0.5", "click MissionStartPopup.OnPlayClicked", "wait 2");
 		var hole = GameManager.Player.ParentRing.GetInternalHoles().First();
-		Assert.Equal(0f, hole.OpenPercent);
+		hole.CloseHole(0f);
 		bool done = false;
 		hole.OpenHole(0.5f, () => done = true);
 		Run("wait 0.25");

@@ -24,7 +24,10 @@ public class TutorialTests : HostTest
 		Run("wait 1.5", "click TutorialManager.OnOverlayClicked", "wait 0.5");
 		Assert.True(PlayerData.TutorialCompleted);
 		Assert.Equal(0, PlayerData.ActiveTaskNum);
-		Assert.Contains("ActiveTaskText: Score 5", Run("show"));
+		string screen = Run("show");
+		Assert.Contains("ActiveTaskText: Score 5", screen);
+		Assert.DoesNotContain("TutorialText", screen);
+		Assert.Contains("(the button is disabled)", Run("click TutorialManager.OnOverlayClicked"));
 		Assert.Contains("TutorialStepCompleted / 4", Output.ToString());
 		Assert.Empty(Engine.Errors);
 	}

@@ -38,18 +38,31 @@ public abstract class HostTest : IDisposable
 		Xunit.Assert.True(condition());
 	}
 
-	/// <summary>Waits until the player is over an open hole of its ring, then jumps through it.</summary>
-	protected void JumpThroughHole()
+	/// <summary>
+	/// Waits until the player is over an open hole of its ring, then jumps through it: inward from
+	/// the external side, or outward from the internal side, which a tap away from the inner holes
+	/// takes it to.
+	/// </summary>
+	protected void JumpThroughHole(bool outward = false)
 	{
 		var player = GameManager.Player;
 		var ring = player.ParentRing;
 		for (int i = 0; i < 3000 && player.ParentRing == ring && GameManager.GameState == GameState.Playing; i++)
 		{
-			bool over = player.RingRadiusType == RingRadiusType.External && System.Linq.Enumerable.Any(ring.GetInternalHoles(),
-				h => h.OpenPercent == 1f && RingObjectUtils.AngleDistance(h, player.AnglePosition + (int)player.RingMovingDirection) < h.ActualAngleSize / 4f);
-			Run(over ? "tap" : "wait 0.016");
+			bool over = outward ? player.RingRadiusType == RingRadiusType.Internal && Near(ring.GetExternalHoles(), 4f)
+				: player.RingRadiusType == RingRadiusType.External && Near(ring.GetInternalHoles(), 4f);
+			bool turn = outward && player.RingRadiusType == RingRadiusType.External && !Near(ring.GetInternalHoles(), 1f);
+			Run(over || turn ? "tap" : "wait 0.016");
 		}
 		Run("wait 0.2");
+	}
+
+	/// <summary>Whether the player's next step is within the given part of an open hole's size from its centre.</summary>
+	private static bool Near(System.Collections.Generic.IEnumerable<Hole> holes, float part)
+	{
+		var player = GameManager.Player;
+		return System.Linq.Enumerable.Any(holes, h => h.OpenPercent == 1f
+			&& RingObjectUtils.AngleDistance(h, player.AnglePosition + (int)player.RingMovingDirection) < h.ActualAngleSize / part);
 	}
 
 	public void Dispose()

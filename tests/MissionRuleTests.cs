@@ -107,24 +107,29 @@ public class MissionRuleTests : HostTest
 	}
 
 	[Fact]
-	public void KeysOpenTheirRingAndTheRemoteKeyOpensTheFinalHole()
+	public void KeysOpenTheirRingAndAllHolesCloseBehind()
+	{
+		Play("RemoteKey", m => { m.HolesAutoChangeState = HoleAutoChangeStateMode.Manual; m.HolesManualOpen = HoleManualOpenMode.Key; m.HolesManualClose = HoleManualCloseMode.CloseAllHoles; });
+		var ring = GameManager.Player.ParentRing;
+		Assert.All(ring.GetInternalHoles(), h => Assert.Equal(0f, h.OpenPercent));
+		Touch(ring.GetRingObjects<HoleKey>().Single());
+		Assert.All(ring.GetInternalHoles(), h => Assert.Equal(1f, h.OpenPercent));
+		Arrive(1);
+		Assert.All(ring.GetInternalHoles(), h => Assert.Equal(0f, h.OpenPercent));
+	}
+
+	[Fact]
+	public void OnlyTheRemoteKeyOpensTheFinalHole()
 	{
 		Play("RemoteKey");
-		var ring = GameManager.Player.ParentRing;
-		var key = ring.GetRingObjects<HoleKey>().Single();
-		Assert.All(ring.GetInternalHoles(), h => Assert.Equal(0f, h.OpenPercent));
-		Touch(key);
-		Run("wait 0.4");
-		Assert.All(ring.GetInternalHoles(), h => Assert.Equal(1f, h.OpenPercent));
-
 		var final = Rings[3].GetInternalHoles().Single(h => h.HoleForFinal);
+		Arrive(3);
+		foreach (var key in Rings[3].GetRingObjects<HoleKey>().ToList())
+			Touch(key);
 		Assert.Equal(0f, final.OpenPercent);
-		var remote = Rings[1].GetRingObjects<HoleKey>().Single(k => k.FinalHoleKey);
 		Arrive(1);
-		Touch(remote);
-		Run("wait 0.3");
+		Touch(Rings[1].GetRingObjects<HoleKey>().Single(k => k.FinalHoleKey));
 		Assert.Equal(1f, final.OpenPercent);
-		Assert.All(ring.GetInternalHoles(), h => Assert.Equal(0f, h.OpenPercent));
 	}
 
 	[Fact]
@@ -150,7 +155,8 @@ public class MissionRuleTests : HostTest
 		Assert.True(Rings[0].IsFinalRing);
 		Assert.Contains(Rings[0].GetInternalHoles(), h => h.HoleForFinal);
 		Assert.Contains("RingsTillFinishText: 4", Run("show"));
-		Arrive(0);
+		for (int i = 0; i < 12 && GameManager.GameState == GameState.Playing; i++)
+			JumpThroughHole(outward: true);
 		Assert.True(PlayerData.IsMissionCompleted("Outward"));
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MissionTests : HostTest
@@ -12,12 +13,15 @@ public class MissionTests : HostTest
 		Start();
 	}
 
-	private void PlayMission(int number)
+	/// <summary>Starts the numbered mission from its start popup and returns what the popup showed.</summary>
+	private string PlayMission(int number)
 	{
 		Run("click MainScreen.OnSmallMissionsClicked", "wait 0.5", $"click MissionItem.OnClick {number}", "wait 0.5");
-		Assert.Contains($"MissionStartPopup/TitleText: Mission {number}", Run("show"));
+		string popup = Run("show");
+		Assert.Contains($"MissionStartPopup/TitleText: Mission {number}", popup);
 		Run("click MissionStartPopup.OnPlayClicked", "wait 2");
 		Assert.True(GameManager.LevelSettings.IsMission);
+		return popup;
 	}
 
 	[Fact]
@@ -33,6 +37,8 @@ public class MissionTests : HostTest
 		Assert.Contains("MissionCompletedPopup/RewardCoinsText: 50", screen);
 		Assert.True(PlayerData.IsMissionCompleted("CycledHoles"));
 		Assert.Equal(50, PlayerData.CoinsCount);
+		var items = (System.Collections.Generic.List<MissionItem>)Scene.Get(ViewManager.GetPopup<MissionsPopup>(), "missionItems");
+		Assert.NotEqual(((Image)Scene.Get(items[0], "BackImage")).color, ((Image)Scene.Get(items[3], "BackImage")).color);
 
 		Run("wait 1", "click MissionCompletedPopup.OnCloseClicked", "wait 0.5", "click MissionItem.OnClick 4", "wait 0.5", "click MissionStartPopup.OnPlayClicked", "wait 2");
 		for (int i = 0; i < 4 && GameManager.GameState == GameState.Playing; i++)
@@ -50,7 +56,10 @@ public class MissionTests : HostTest
 	public void ATimedOutMissionGoesBackToTheMissionsList()
 	{
 		StartUnlocked();
-		PlayMission(2);
+		Run("click MainScreen.OnSmallMissionsClicked", "wait 0.5", "click MissionItem.OnClick 1", "wait 0.5");
+		Assert.Contains("RecommendedPlayerIcon(MagnetBallIcon)", Run("show"));
+		Run("click MissionStartPopup.OnBackClicked", "wait 0.5", "click MissionsPopup.OnBackClicked", "wait 0.5");
+		Assert.DoesNotContain("RecommendedPlayer", PlayMission(2));
 		Assert.Contains("LevelTimerText: 20", Run("wait 0.5", "show"));
 		Run("wait 21");
 		Assert.Contains("popups: ContinueGamePopup", Run("show"));

@@ -68,6 +68,8 @@ public class TaskRuleTests : HostTest
 		Assert.False(single.IsCompleted);
 		PlayOnce(() => { for (int i = 0; i < 10; i++) GameManager.IncreasePlayerCoins(); });
 		Assert.True(single.IsCompleted);
+		Assert.Contains("RewardImage(BlueNightIcon)", Run("wait 1", "show"));
+		Assert.False(((Component)Scene.Get(ViewManager.GetPopup<TaskCompletedPopup>(), "RewardCoinsText")).gameObject.activeInHierarchy);
 
 		var total = Activate("CoinsHundred");
 		PlayOnce(() => { for (int i = 0; i < 60; i++) GameManager.IncreasePlayerCoins(); });
@@ -123,6 +125,7 @@ public class TaskRuleTests : HostTest
 		Assert.False(clean.IsCompleted);
 		PlayOnce(() => { for (int i = 0; i < 10; i++) GameManager.IncreasePlayerScore(); });
 		Assert.True(clean.IsCompleted);
+		Assert.DoesNotContain("MainScreen/ProgressBarText", Run("show"));
 	}
 
 	[Fact]

@@ -27,6 +27,10 @@ public class ShopTests : HostTest
 		Assert.True(PlayerData.IsThemePurchased("BlueNight"));
 		Assert.Equal("BlueNight", PlayerData.DefaultThemeId);
 		Assert.Contains("ThemesPopup/ProgressText: 2/4", Run("show"));
+		string owned = Run("click ThemeItem.OnClick 2", "wait 1", "show");
+		Assert.Contains("ThemePurchasePopup shows: UnlockButton", owned);
+		Assert.DoesNotContain("ThemePurchasePopup/PriceText", owned);
+		Run("click ThemePurchasePopup.OnBackClicked", "wait 1");
 
 		Run("click ThemesPopup.OnPlayerTabClicked", "click PlayerItem.OnClick 1", "wait 1", "click PlayerPurchasePopup.OnBackClicked", "wait 1");
 		PlayerData.SetPlayerPurchased("GoldCoin");
