@@ -231,7 +231,6 @@ public static class Scene
 		var key = Mission(missions, "RemoteKey", 5, LevelInfoPanel.RingsTillFinish);
 		key.FinalHoleRule = FinalHoleRule.RemoteKey;
 		key.RemoteKeyRingIndex = 1;
-		key.FinalHoleManualOpeningTime = 0.3f;
 		key.RecommendedPlayer = player[1];
 
 		var cycled = Mission(missions, "CycledHoles", 5, LevelInfoPanel.RingsTillFinish);
