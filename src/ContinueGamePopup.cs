@@ -22,7 +22,8 @@ public class ContinueGamePopup : StandartPopup
 
 		ButtonOutlineImage.fillAmount = 1f;
 
-		LeanTween.delayedCall(0.4f, StartTimer);
+		// Kept as the timer until it starts, so a click before then cancels the delayed start too.
+		timerAnimation = LeanTween.delayedCall(0.4f, StartTimer);
 	}
 
 	public void StartTimer()

@@ -121,6 +121,8 @@ public class EnemiesManager : MonoBehaviour {
 			//no internal radius for simple balls
 			if (radiusType == RingRadiusType.Internal) {
 				randomAssets.Remove(EnemyType.BallNormal);
+			} else {
+				// Two-sided saws start on the internal radius, where the next ring mirrors them.
 				randomAssets.Remove(EnemyType.TwoSidedSawPendulum);
 			}
 

@@ -85,7 +85,7 @@ public class GameManager : Singleton<GameManager> {
 		}
 		set {
 			if (Player != null) {
-				if (Player.IsGodMode) {
+				if (!value) {
 					Player.SetGodMode(0.1f);
 				} else {
 					Player.SetGodMode(-1);
@@ -337,6 +337,7 @@ public class GameManager : Singleton<GameManager> {
 			});
 		} else {
 			StartGameInternal();
+			callback?.Invoke();
 		}
 	}
 

@@ -114,10 +114,9 @@ public class LevelSettings : MonoBehaviour
     public LevelDirectionMode LevelDirection { get { return FixedRings ? LevDir : LevelDirectionMode.InsideRings; } }
 
     /// <summary>
-    /// This uses LevDir directly, not LevelDirection. With 5 rings going inside, the final index is
-    /// 4; going outside, it is 0.
+    /// With 5 rings going inside, the final index is 4; going outside, it is 0.
     /// </summary>
-    public int FinalRingIndex { get { return LevDir == LevelDirectionMode.InsideRings ? RingsCount.Value - 1 : 0; } }
+    public int FinalRingIndex { get { return LevelDirection == LevelDirectionMode.InsideRings ? RingsCount.Value - 1 : 0; } }
 
     public bool IsCollectAllCoins { get { return FixedRings && SpecialGoal == LevelSpecialGoal.CollectAllCoins; } }
 

@@ -49,9 +49,7 @@ public struct MinMaxInterval {
 				return Min;
 			}
 
-			// The modulo bias is small but present. Example: Min 2 and Max 4 maps a roll from 0 to
-			// 99 onto 2..4, and value 2 gets 34 of the 100 outcomes.
-			int value = (int)(UnityEngine.Random.value * 100) % (Max - Min + 1) + Min; //целое число в интервале [Min, Max]
+			int value = UnityEngine.Random.Range(Min, Max + 1); //целое число в интервале [Min, Max]
 
 			// Static intervals keep their first drawn value until ResetValue is called; other
 			// intervals draw a new value on every read.

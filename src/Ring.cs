@@ -174,9 +174,9 @@ public class Ring : MonoBehaviour
     }
     public IEnumerable<T> GetRingObjects<T>(RingRadiusType radiusType) where T : RingObject
     {
-        // On the base radius, the previous ring's holes are also counted as occupying angles.
+        // On the external radius, the previous ring's holes are also counted as occupying angles.
         // Other radius types see only this ring's own objects.
-        if (radiusType == RingRadiusType.Base && PreviousRing != null)
+        if (radiusType == RingRadiusType.External && PreviousRing != null)
             return ringObjects.Where(ob => ob.RingRadiusType == radiusType).OfType<T>().Concat(GetExternalHoles().OfType<T>());
         return ringObjects.Where(ob => ob.RingRadiusType == radiusType).OfType<T>();
     }

@@ -15,10 +15,13 @@ public class ScreenShaker : MonoBehaviour
 
 	public void Shake()
 	{
-		// Start positions are saved again on every call, so moved objects shake around their
-		// current place.
-		objectsOrigPos = new Vector3[objectsToShake.Length];
-		SaveOrigins();
+		// Start positions are saved when no shake runs, so a shake called during another one keeps
+		// the places that objects return to.
+		if (!gameObject.activeSelf)
+		{
+			objectsOrigPos = new Vector3[objectsToShake.Length];
+			SaveOrigins();
+		}
 		actualShakeTime = 0;
 		actualShakeSign = 1f;
 		gameObject.SetActive(true);

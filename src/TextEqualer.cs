@@ -41,7 +41,7 @@ public class TextEqualer : MonoBehaviour
 		}
 
 		int minSize = int.MaxValue;
-		int maxMinSize = int.MaxValue;
+		int maxMinSize = 0;
 
 		foreach(Text text in Texts)
 		{
@@ -54,7 +54,7 @@ public class TextEqualer : MonoBehaviour
 				minSize = text.cachedTextGenerator.fontSizeUsedForBestFit;
 			}
 
-			if(maxMinSize > text.GetGenerationSettings(text.rectTransform.rect.size).resizeTextMinSize)
+			if(maxMinSize < text.GetGenerationSettings(text.rectTransform.rect.size).resizeTextMinSize)
 			{
 				maxMinSize = text.GetGenerationSettings(text.rectTransform.rect.size).resizeTextMinSize;
 			}

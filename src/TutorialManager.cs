@@ -64,13 +64,14 @@ public class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only step 3 waits for a ring change. After that, step 4 is scheduled once per ring change
-    /// while the index is still 3.
+    /// Only step 3 waits for a ring change. The index moves on to 4 at once, so step 4 is scheduled
+    /// once, whatever ring changes follow during its delay.
     /// </summary>
     public void OnPlayerRingChanged()
     {
         if (CurrentStepIndex == 3)
         {
+            CurrentStepIndex = 4;
             LeanTween.delayedCall(GameSettings.TutorialFouthStepDelay, ShowStep4);
         }
     }

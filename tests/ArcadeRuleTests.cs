@@ -134,6 +134,30 @@ public class ArcadeRuleTests : HostTest
 	}
 
 	[Fact]
+	public void AMarkOnTheExternalSideKeepsClearOfTheHolesInThatWall()
+	{
+		// The same seed on fresh prefs gives the same holes; the second run puts the mark on one.
+		float angle = 0f;
+		for (int run = 0; run < 2; run++)
+		{
+			Game?.Quit();
+			System.IO.File.Delete(PrefsPath);
+			Start(developerBuild: true);
+			PlayerData.TutorialCompleted = true;
+			PlayerData.ArcadeLastRing = 1;
+			PlayerData.ArcadeLastAngle = angle;
+			Run("click MainScreen.OnMainArcadeClicked", "wait 2");
+			var holes = GameManager.Player.ParentRing.NextRing.GetExternalHoles().ToList();
+			Assert.True(run == 0 || holes.Any(h => h.AnglePosition == angle));
+			angle = holes.Select(h => h.AnglePosition).First(a => a < 90f || a > 270f);
+		}
+		var ring = GameManager.Player.ParentRing.NextRing;
+		var mark = ring.GetRingObjects<VisualMark>().Single();
+		Assert.Equal(RingRadiusType.External, mark.RingRadiusType);
+		Assert.DoesNotContain(ring.GetExternalHoles(), h => RingObjectUtils.IsTouched(h.AnglePosition, h.BaseAngleSize, mark.AnglePosition, mark.BaseAngleSize));
+	}
+
+	[Fact]
 	public void TheWaveGroupCyclesItsArcadeLevelsAndAlwaysEasyKeepsTheFirst()
 	{
 		Start();

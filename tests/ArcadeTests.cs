@@ -7,7 +7,7 @@ public class ArcadeTests : HostTest
 	[Fact]
 	public void ArcadeRunScoresDiesContinuesAndSavesItsResult()
 	{
-		Start();
+		Start(seed: 2);
 		string screen = Run("click MainScreen.OnMainArcadeClicked", "wait 0.5", "show");
 		Assert.Contains("popups: StaticTutorialPopup", screen);
 		Assert.True(PlayerData.TutorialCompleted);

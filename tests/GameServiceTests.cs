@@ -19,10 +19,15 @@ public class TutorialTests : HostTest
 		Assert.Contains("TutorialText: Jump through a hole to reach the next ring", Run("show"));
 		Run("wait 0.6", "click TutorialManager.OnOverlayClicked");
 		JumpThroughHole();
-		Assert.Contains("TutorialText: Avoid the enemies", Run("wait 1", "show"));
+		// A second ring change during step 4's delay: the player falls through the next hole.
+		int ring = GameManager.Player.ParentRing.IndexFromStart;
+		Run("tap", "wait 0.5");
+		Assert.NotEqual(ring, GameManager.Player.ParentRing.IndexFromStart);
+		Assert.Contains("TutorialText: Avoid the enemies", Run("wait 0.9", "show"));
 		Assert.False(PlayerData.TutorialCompleted);
-		Run("wait 1.5", "click TutorialManager.OnOverlayClicked", "wait 0.5");
+		Run("click TutorialManager.OnOverlayClicked", "wait 1");
 		Assert.True(PlayerData.TutorialCompleted);
+		Assert.Equal(GameState.Playing, GameManager.GameState);
 		Assert.Equal(0, PlayerData.ActiveTaskNum);
 		string screen = Run("show");
 		Assert.Contains("ActiveTaskText: Score 5", screen);
