@@ -3,220 +3,218 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-[Serializable]
-public struct FromToInterval : IInspectorListItem {
-	public int From;
-	public int To;
+/// <summary>
+/// Per-level configuration that is read by the ring, hole, enemy and player setup.
+/// </summary>
+public class LevelSettings : MonoBehaviour
+{
+    public GameMode ArcadeMode;
+    public LevelInfoPanel InfoPanel;
 
-	[SerializeField]
-	private bool showBlock;
+    public bool LimitedTime;
+    public float LevelTime;
 
-	public bool InRange(int index) {
-		// Both ends are inclusive, so From equal to To covers exactly one ring.
-		return index >= From && index <= To;
-	}
+    public LevelThemeMode ThemeMode;
+    public GameTheme SpecialTheme;
+    public int MixOneThemeRings;
+    public List<GameTheme> MixThemesList;
 
-	public void DrawInspectorGUI(string title) {
-	}
+    public LevelPlayerMode PlayerMode;
+    public AbstractPlayer SpecialPlayer;
+    public GameTheme RewardTheme;
+    public AbstractPlayer RewardPlayer;
+    public AbstractPlayer RecommendedPlayer;
 
-	public void DrawInspectorListItem(bool optionalParameter) {
-	}
-}
+    public string DescriptionKey;
 
-//Мин/Макс интервал (для рандома)
-[Serializable]
-public struct MinMaxInterval {
-	public int Min;
-	public int Max;
-	public bool Static;
+    public MinMaxInterval RingsCount;
+    public int StartRing;
+    /// <summary>
+    /// If this is false, LevelDirection is forced to inside, and the collect-all-coins and
+    /// remote-key goals are switched off.
+    /// </summary>
+    public bool FixedRings = true;
+    public LevelDirectionMode LevDir;
 
-	[NonSerialized]
-	private int? holdedValue;
+    public List<HolesSettings> HolesSettingsList;
 
-	//невидимый в инспекторе атрибут
-	[SerializeField]
-	private bool showBlock;
+    public HoleAutoChangeStateMode HolesAutoChangeState;
+    public HoleAutoChangeStateInitialState HolesAutoChangeStateInitialState;
+    public MinMaxInterval HolesAutoChangeStateStartDelay;
+    public float HolesAutoChangeStateOpenedTime;
+    public float HolesAutoChangeStateClosedTime;
+    public float HolesAutoChangeStateChangeTime;
 
-	//случайное (в интервале [Min, Max]) значение
-	public int Value {
-		get {
+    public HoleManualOpenMode HolesManualOpen;
+    public float HolesManualOpenDelay;
+    public float HolesManualOpeningTime;
 
-			if (holdedValue.HasValue) {
-				return holdedValue.Value;
-			}
+    public HoleManualCloseMode HolesManualClose;
+    public float HolesManualClosingTime;
 
-			if (Min == Max) {
-				return Min;
-			}
+    public HoleAutoChangeStateInitialState FinalHoleAutoChangeStateInitialState;
+    public MinMaxInterval FinalHoleAutoChangeStateStartDelay;
+    public float FinalHoleAutoChangeStateOpenedTime;
+    public float FinalHoleAutoChangeStateClosedTime;
+    public float FinalHoleAutoChangeStateChangeTime;
 
-			int value = UnityEngine.Random.Range(Min, Max + 1); //целое число в интервале [Min, Max]
+    public float FinalHoleManualOpenDelay;
+    public float FinalHoleManualOpeningTime;
 
-			// Static intervals keep their first drawn value until ResetValue is called; other
-			// intervals draw a new value on every read.
-			if (Static) {
-				holdedValue = value;
-			}
+    public SpeedSettings PlayerSpeedSettings = new SpeedSettings()
+    {
+        SpeedType = MoveableSpeedType.Constant,
+        StartSpeed = new MinMaxInterval() {Static = true, Min = 80, Max = 80}
+    };
 
-			return value;
-		}
-	}
+    public PlayerCollideEnemyMode PlayerCollideEnemyMode;
 
-	public void HoldValue() {
-		// Reads Value before storing it, so an interval that already holds a value keeps it.
-		holdedValue = Value;
-	}
+    public bool CoinsEnabled;
+    public List<CoinsSettings> CoinsSettingsList;
 
-	public void ResetValue() {
-		holdedValue = null;
-	}
+    public EnemySettings OneSidedSawStaticSettings;
+    public EnemySettings OneSidedSawPendulumSettings;
+    public EnemySettings TwoSidedSawPendulumSettings;
+    public EnemySettings BallNormalSettings;
 
-	public static MinMaxInterval Zero = new MinMaxInterval() {
-		Min = 0,
-		Max = 0,
-		Static = true
-	};
-}
+    public bool EnemySchemesEnabled;
+    public List<EnemiesRingScheme> EnemySchemes;
 
-//конец MinMaxInterval
+    public LevelSpecialGoal SpecialGoal;
+    public bool CheckCoinsOnEachRing;
+    public FinalHoleRule FinalHoleRule;
+    public int RemoteKeyRingIndex;
 
-//Параметры скорости
-[Serializable]
-public struct SpeedSettings {
-	public MoveableSpeedType SpeedType;
-	public MinMaxInterval StartSpeed;
-	//Растущая
-	public float MaxSpeed;
-	/// <summary>
-	/// The ring index at which MaxSpeed is reached.
-	/// </summary>
-	public int MaxSpeedRing; //достигает скорости на этом кольце
-	public float MaxSpeedTime;
-	public EasingFunctionType SpeedFunction;
+    public bool DisableIncidentsDetecting;
 
-	public void ResetSettings() {
-		StartSpeed.ResetValue();
-	}
-
-	public static SpeedSettings ZeroSpeed = new SpeedSettings() {
-		SpeedType = MoveableSpeedType.Constant,
-		StartSpeed = MinMaxInterval.Zero,
-		MaxSpeed = 0f
-	};
-}
-//конец SpeedSettings
-
-[Serializable]
-public class CoinsSettings : IInspectorListItem {
-	public FromToInterval RingsInterval;
-	public MinMaxInterval CoinsCountOnRing;
-	public float CoinAppearChance;
-
-	public void ResetSettings() {
-		CoinsCountOnRing.ResetValue();
-	}
-
-	public void DrawInspectorListItem(bool optionalParameter) {
-	}
-}
-
-[Serializable]
-public class EnemyIntervalSettings : IInspectorListItem {
-	public FromToInterval RingsInterval;
-	public MinMaxInterval CountOnRadius;
-	public float SafeZone;
-	public SpeedSettings SpeedSettings;
-
-	public void ResetSettings() {
-		CountOnRadius.ResetValue();
-		SpeedSettings.ResetSettings();
-	}
-
-	public void DrawInspectorListItem(bool optionalParameter) {
-	}
-}
-
-[Serializable]
-public class EnemySettings {
-	public bool Enabled;
-	[SerializeField]
-	private int StartRing;
-	[SerializeField]
-	private MinMaxInterval CountOnRing;
-	[SerializeField]
-	private float SafeZone;
-	[SerializeField]
-	private SpeedSettings SpeedSettings;
-
-	public List<EnemyIntervalSettings> EnemyIntervalSettingsList;
-
-	public bool EnableDisableIntervals;
-	public List<FromToInterval> DisableIntervals;
-
-	//невидимый атрибут
-	[SerializeField]
-	private bool showParams;
+    /// <summary>
+    /// These flags only record which editor foldouts are open. The game logic never reads them.
+    /// </summary>
+    public bool showCommon;
+    public bool showRings;
+    public bool showHoles;
+    public bool showCommonHoles;
+    public bool showFinalHole;
+    public bool showPlayer;
+    public bool showCoins;
+    public bool showEnemies;
+    public bool showSchemes;
+    public bool showSpecial;
 
 
-	public void ResetSettings() {
-		CountOnRing.ResetValue();
-		SpeedSettings.ResetSettings();
 
-		//интервалы
-		EnemyIntervalSettingsList?.ForEach(s => s.ResetSettings());
-	}
+    /// <summary>
+    /// The id is the GameObject name, so renaming a level object changes its id.
+    /// </summary>
+    public string MissionId => gameObject.name;
+    public bool IsMission => ArcadeMode == GameMode.Mission;
+    public bool IsArcade => ArcadeMode == GameMode.Arcade;
+    public bool IsHell => ArcadeMode == GameMode.Hell;
 
-	public EnemyIntervalSettings GetEnemyIntervalSettingsForRing(int ringIndex) {
+    public LevelDirectionMode LevelDirection { get { return FixedRings ? LevDir : LevelDirectionMode.InsideRings; } }
 
-		if (EnemyIntervalSettingsList == null) {
-			return null;
-		}
+    /// <summary>
+    /// With 5 rings going inside, the final index is 4; going outside, it is 0.
+    /// </summary>
+    public int FinalRingIndex { get { return LevelDirection == LevelDirectionMode.InsideRings ? RingsCount.Value - 1 : 0; } }
 
-		// When intervals overlap, the last matching entry in the list wins.
-		return EnemyIntervalSettingsList.LastOrDefault(cs => cs.RingsInterval.InRange(ringIndex));
-	}
-}
+    public bool IsCollectAllCoins { get { return FixedRings && SpecialGoal == LevelSpecialGoal.CollectAllCoins; } }
 
-[Serializable]
-public class HolesSettings : IInspectorListItem {
-	public FromToInterval RingsInterval;
-	public MinMaxInterval CountOnRadius;
-	public MinMaxInterval Size;
-	public float SafeZone;
-	public HolePositioningType PositioningType;
+    public bool IsRemoteKey { get { return FixedRings && FinalHoleRule == FinalHoleRule.RemoteKey; } }
+    
 
-	public void ResetSettings() {
-		CountOnRadius.ResetValue();
-		Size.ResetValue();
-	}
 
-	public void DrawInspectorListItem(bool optionalParameter) {
-	}
-}
+    public static List<EnemyType> AllEnemyTypes = new List<EnemyType>
+    {
+        EnemyType.OneSidedSawStatic,
+        EnemyType.OneSidedSawPendulum,
+        EnemyType.TwoSidedSawPendulum,
+        EnemyType.BallNormal
+    };
 
-[Serializable]
-public class CoinsRingScheme {
-	public int RingIndex;
-	public MinMaxInterval CoinsCountOnRing;
-	public float CoinAppearChance;
-}
 
-[Serializable]
-public class EnemiesRadiusScheme {
-	public EnemyType EnemyType;
-	public int CountOnRadius;
 
-	public EnemiesRadiusScheme MakeCopy() {
-		return new EnemiesRadiusScheme() {
-			EnemyType = EnemyType,
-			CountOnRadius = CountOnRadius
-		};
-	}
-}
+    /// <summary>
+    /// Editor GUI styles that are kept out of serialization.
+    /// </summary>
+    [NonSerialized]
+    public GUIStyle boldFoldout;
+    [NonSerialized]
+    public GUIStyle boldLabel;
 
-[Serializable]
-public class EnemiesRingScheme {
-	public int RingIndex;
 
-	public EnemiesRadiusScheme ExternalRadius;
-	public EnemiesRadiusScheme InternalRadius;
+
+    /// <summary>
+    /// The enemy settings and PlayerSpeedSettings are reset without null checks. Only the two lists
+    /// are allowed to be null.
+    /// </summary>
+    public void ResetSettings()
+    {
+        RingsCount.ResetValue();
+        HolesAutoChangeStateStartDelay.ResetValue();
+        FinalHoleAutoChangeStateStartDelay.ResetValue();
+        if (HolesSettingsList != null)
+        {
+            HolesSettingsList.ForEach(s => s.ResetSettings());
+        }
+        PlayerSpeedSettings.ResetSettings();
+        if (CoinsSettingsList != null)
+        {
+            CoinsSettingsList.ForEach(s => s.ResetSettings());
+        }
+        OneSidedSawStaticSettings.ResetSettings();
+        OneSidedSawPendulumSettings.ResetSettings();
+        TwoSidedSawPendulumSettings.ResetSettings();
+        BallNormalSettings.ResetSettings();
+    }
+
+    public HolesSettings GetHolesSettingsForRing(int ringIndex)
+    {
+        if (HolesSettingsList == null)
+        {
+            return null;
+        }
+        // The last matching entry wins, so later entries override earlier ones for overlapping
+        // ring ranges. Returns null if no interval covers the ring.
+        return HolesSettingsList.LastOrDefault(hs => hs.RingsInterval.InRange(ringIndex));
+    }
+
+    public CoinsSettings GetCoinSettingsForRing(int ringIndex)
+    {
+        if (CoinsSettingsList == null)
+        {
+            return null;
+        }
+        return CoinsSettingsList.LastOrDefault(cs => cs.RingsInterval.InRange(ringIndex));
+    }
+
+    public EnemySettings GetSettingsForEnemyType(EnemyType et)
+    {
+        switch (et)
+        {
+            case EnemyType.BallNormal:
+                return BallNormalSettings;
+            case EnemyType.OneSidedSawStatic:
+                return OneSidedSawStaticSettings;
+            case EnemyType.OneSidedSawPendulum:
+                return OneSidedSawPendulumSettings;
+            case EnemyType.TwoSidedSawPendulum:
+                return TwoSidedSawPendulumSettings;
+            default:
+                // An enemy type without a field here gets fresh default settings, not null.
+                return new EnemySettings();
+        }
+    }
+
+    public int GetNumber()
+    {
+        // Gives a 1-based mission number. A level that is not a mission gets 0, because IndexOf
+        // returns -1.
+        return Singleton<LevelManager>.Instance.Missions.IndexOf(this) + 1;
+    }
+
+    public string GetDescription()
+    {
+        return SmartLocalization.LanguageManager.Instance.GetTextValue(DescriptionKey);
+    }
 }
