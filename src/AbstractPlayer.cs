@@ -90,7 +90,7 @@ public abstract class AbstractPlayer : MoveableRingObject
 
     public virtual void InitPlayer()
     {
-        InitMoveable(10, LevelSettings.PlayerSpeedSettings, RingMovingDirection.ClockWise, RingMovingType.Normal, 0f);
+        InitMoveable(GameSettings.PlayerStandartAngleSize, LevelSettings.PlayerSpeedSettings, RingMovingDirection.ClockWise, RingMovingType.Normal, 0f);
         // -1 means no ring has been reached yet, so the first attach only records the ring and
         // does not score.
         MaxRingIndex = -1;
@@ -125,7 +125,7 @@ public abstract class AbstractPlayer : MoveableRingObject
         RingRadiusType nextRadius = RingObjectUtils.GetOppositeRadius(RingRadiusType);
         // The landing angle is one unit ahead in the direction of travel. The int cast gives the
         // direction's sign.
-        float nextAnglePosition = AnglePosition + 1f*(int)RingMovingDirection;
+        float nextAnglePosition = AnglePosition + GameSettings.JumpFixedAngle * (int)RingMovingDirection;
         if(IsJumpToHole(nextRadius, nextAnglePosition))
         {
             JumpThroughHoleStart(nextRadius, nextAnglePosition);
@@ -147,7 +147,7 @@ public abstract class AbstractPlayer : MoveableRingObject
                 // The landing point must be at least a quarter of the player's angular size inside
                 // the hole edges. Otherwise the jump is a plain jump and not a pass through the
                 // hole.
-                if (distance >= ActualAngleSize / 2f * 0.5f)
+                if (distance >= ActualAngleSize / 2f * GameSettings.JumpThroughHoleMinimalAngleCoef)
                 {
 					// A hole passed by a tap is the used hole too, like one fallen through.
 					LastUsedHole = hole;
@@ -203,7 +203,7 @@ public abstract class AbstractPlayer : MoveableRingObject
 		}
 		// The landing angle is worked out again after attaching, because the new ring may change
 		// the position.
-		nextAnglePosition = AnglePosition + 1f * (int)RingMovingDirection;
+		nextAnglePosition = AnglePosition + GameSettings.JumpFixedAngle * (int)RingMovingDirection;
         Vector3 finishPositionTransform = CalculateMainTransformPosition(nextRadius, nextAnglePosition, true);
         Vector3 finishPositionSprite = new Vector3(0, CalculateSpriteOffset(nextRadius), MainSprite.transform.localPosition.z);
         AnimateJump(finishPositionTransform, finishPositionSprite, () =>

@@ -7,7 +7,7 @@ public class CircleEnemy : BaseEnemy
         // Start direction is a coin flip.
         var direction = Random.value < 0.5f ? RingMovingDirection.ClockWise : RingMovingDirection.CounterClockWise;
 
-        InitEnemy(9.0f, settings.SpeedSettings, direction, movingType, safeZone);
+        InitEnemy(GameSettings.CircleEnemyStandartAngleSize, settings.SpeedSettings, direction, movingType, safeZone);
 
         // Syncs mask state to the initial hidden flag straight after init.
         UpdateMaskEnable();

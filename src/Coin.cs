@@ -4,7 +4,7 @@ public class Coin : RingItem
 {
     public void InitCoin()
     {
-        InitItem(6.0f, 0.0f);
+        InitItem(GameSettings.CoinAngleSize, 0.0f);
         gameObject.name = "Coin";
     }
 

@@ -106,7 +106,7 @@ public class CommonPlayer : AbstractPlayer
         }
         if (recursive)
         {
-            godModeAnimation = LeanTween.delayedCall(0.1f, () => SetGodModeColor(recursive));
+            godModeAnimation = LeanTween.delayedCall(GameSettings.GodModeBlinkTime, () => SetGodModeColor(recursive));
         }
     }
 
@@ -118,7 +118,7 @@ public class CommonPlayer : AbstractPlayer
         }
         if (recursive)
         {
-            godModeAnimation = LeanTween.delayedCall(0.1f, () => SetNormalColor(recursive));
+            godModeAnimation = LeanTween.delayedCall(GameSettings.GodModeBlinkTime, () => SetNormalColor(recursive));
         }
     }
 
@@ -186,7 +186,7 @@ public class CommonPlayer : AbstractPlayer
             MainSprite.transform.localScale = mainSpriteNormalScale;
             StartMoveAnimation();
             // After a recall the player gets 2 s of invulnerability.
-            SetGodMode(2f);
+            SetGodMode(GameSettings.GodModeAfterCollideTime);
             if (callback != null)
             {
                 callback();
@@ -198,7 +198,7 @@ public class CommonPlayer : AbstractPlayer
     {
         // Both tweens last 0.06 s, so the body and the sprite offset land together before the
         // callback runs.
-        LeanTween.moveLocal(gameObject, finishPositionTransform, 0.06f).setOnComplete(() =>
+        LeanTween.moveLocal(gameObject, finishPositionTransform, GameSettings.JumpAnimationTime).setOnComplete(() =>
         {
             if (callback != null)
             {
@@ -206,7 +206,7 @@ public class CommonPlayer : AbstractPlayer
             }
             UpdateOrientation();
         });
-        LeanTween.moveLocal(MainSprite.gameObject, finishPositionSprite, 0.06f);
+        LeanTween.moveLocal(MainSprite.gameObject, finishPositionSprite, GameSettings.JumpAnimationTime);
     }
 
     protected override void OnAttachedNewRing()

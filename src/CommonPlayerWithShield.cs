@@ -57,7 +57,7 @@ public class CommonPlayerWithShield : CommonPlayer
         }
         // Using a shield gives 2 s of invulnerability, so the same contact cannot hit again
         // straight away.
-        SetGodMode(2f);
+        SetGodMode(GameSettings.GodModeAfterCollideTime);
         if (callback != null)
         {
             callback();

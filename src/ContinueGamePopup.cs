@@ -23,7 +23,7 @@ public class ContinueGamePopup : StandartPopup
 		ButtonOutlineImage.fillAmount = 1f;
 
 		// Kept as the timer until it starts, so a click before then cancels the delayed start too.
-		timerAnimation = LeanTween.delayedCall(0.4f, StartTimer);
+		timerAnimation = LeanTween.delayedCall(GameSettings.PopupAppearTime, StartTimer);
 	}
 
 	public void StartTimer()
@@ -33,7 +33,7 @@ public class ContinueGamePopup : StandartPopup
 
 		timerAnimation = LeanTween.value(gameObject, (value) => {
 			ButtonOutlineImage.fillAmount = value;
-		}, 1f, 0f, 5f).setOnComplete(OnCloseClicked);
+		}, 1f, 0f, GameSettings.SecondChanceTime).setOnComplete(OnCloseClicked);
 	}
 
 	private void ClearTimerAnimation()

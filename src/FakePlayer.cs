@@ -15,7 +15,7 @@ public class FakePlayer : MoveableRingObject
 
     public void InitFakePlayer()
     {
-        InitMoveable(10, LevelSettings.PlayerSpeedSettings, RingMovingDirection.ClockWise, RingMovingType.Normal, 0);
+        InitMoveable(GameSettings.PlayerStandartAngleSize, LevelSettings.PlayerSpeedSettings, RingMovingDirection.ClockWise, RingMovingType.Normal, 0);
     }
 
     protected override void UpdatePosition()

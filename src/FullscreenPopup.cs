@@ -43,7 +43,7 @@ public abstract class FullscreenPopup : BasePopup
 		// off-centre position. For example, a height of 1920 gives 4800.
 		LeanTween.value(gameObject, (value) => {
 			Mask.sizeDelta = new Vector2(value, value);
-		}, 0f, screenRect.height * 2.5f, 0.4f).setOnComplete(() => {
+		}, 0f, screenRect.height * 2.5f, GameSettings.ScreenMaskAppearTime).setOnComplete(() => {
 			// The mask is disabled once fully open so it is not applied while the popup is idle.
 			SetMaskEnable(false);
 			if (afterAnimation != null) {
@@ -58,7 +58,7 @@ public abstract class FullscreenPopup : BasePopup
 
 		LeanTween.value(gameObject, (value) => {
 			Mask.sizeDelta = new Vector2(value, value);
-		}, screenRect.height * 2.5f, 0f, 0.4f).setOnComplete(() => {
+		}, screenRect.height * 2.5f, 0f, GameSettings.ScreenMaskDisappearTime).setOnComplete(() => {
 			SetMaskEnable(false);
 			if (afterAnimation != null) {
 				afterAnimation();

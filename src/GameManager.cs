@@ -331,7 +331,7 @@ public class GameManager : Singleton<GameManager> {
 		if (animation) {
 			// The one-second delay lets the ring placement animation finish before rings are
 			// filled and the player appears.
-			LeanTween.delayedCall(1f, () => {
+			LeanTween.delayedCall(GameSettings.StartAnimationRingsAnimationTime, () => {
 				StartGameInternal();
 				callback?.Invoke();
 			});
@@ -404,7 +404,7 @@ public class GameManager : Singleton<GameManager> {
 								// After a timeout the timer is moved back 5 seconds so that
 								// LevelTimer is positive again and the game does not lose again on
 								// the next frame.
-								playTimer -= 5f;
+								playTimer -= GameSettings.SecondChanceAddedTime;
 							}
 							ResumeGameState();
 						});

@@ -153,7 +153,7 @@ public class GameScreen : BaseScreen
         LeanTween.value(base.gameObject, delegate(float value)
         {
             actualFakeBlock.CanvasGroup.alpha = value;
-        }, 1f, 0f, 0.3f);
+        }, 1f, 0f, GameSettings.StartAnimationLogoAnimationTime);
         // The circle jumps to the ring-matched scale and background colour, and the Update
         // animation then eases it from there.
         actualFakeBlock.Circle.SetScaleColor(actualFakeBlock.Circle.FinalScale, startBackColor, true);
@@ -161,7 +161,7 @@ public class GameScreen : BaseScreen
         currentFakeMainCircleScaleAnimationTime = 0f;
         // Same 0.3 s as the fade above, so the game starts just as the fake block finishes fading
         // out.
-        LeanTween.delayedCall(0.3f, delegate
+        LeanTween.delayedCall(GameSettings.StartAnimationLogoAnimationTime, delegate
         {
             Singleton<GameManager>.Instance.StartGame(true, delegate
             {
@@ -258,7 +258,7 @@ public class GameScreen : BaseScreen
         ActiveTaskBlock.gameObject.SetActive(true);
         // The hint stays fully visible for 3 s, fades over 0.5 s, and then has its alpha reset to
         // 1 so it is ready for the next time.
-        LeanTween.delayedCall(3f, delegate
+        LeanTween.delayedCall(GameSettings.ActiveTaskOverlayTime, delegate
         {
             LeanTween.alphaCanvas(ActiveTaskBlock, 0f, 0.5f).setOnComplete(delegate
             {

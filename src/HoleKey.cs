@@ -6,7 +6,7 @@ public class HoleKey : RingItem
 
     public void InitHoleKey(bool finalHoleKey)
     {
-        InitItem(6.0f, 0.0f);
+        InitItem(GameSettings.HoleKeyAngleSize, 0.0f);
         gameObject.name = "Key";
 
         FinalHoleKey = finalHoleKey;

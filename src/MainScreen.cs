@@ -389,7 +389,7 @@ public class MainScreen : BaseScreen
         HideAllHighlights();
         Singleton<AudioManager>.Instance.PlaySound(SoundType.ButtonClick);
         // The button shrinks to zero before launching; Show puts the scale back.
-        LeanTween.scale(MainArcadeButton, Vector3.zero, 0.2f).setOnComplete(delegate
+        LeanTween.scale(MainArcadeButton, Vector3.zero, GameSettings.PlayDownscaleTime).setOnComplete(delegate
         {
             // Players who have not finished the static-type tutorial see it first, and it launches
             // arcade when closed.
@@ -410,7 +410,7 @@ public class MainScreen : BaseScreen
     {
         HideAllHighlights();
         Singleton<AudioManager>.Instance.PlaySound(SoundType.ButtonClick);
-        LeanTween.scale(MainHellButton, Vector3.zero, 0.2f).setOnComplete(delegate
+        LeanTween.scale(MainHellButton, Vector3.zero, GameSettings.PlayDownscaleTime).setOnComplete(delegate
         {
             LaunchHell();
         });
@@ -420,7 +420,7 @@ public class MainScreen : BaseScreen
     {
         HideAllHighlights();
         Singleton<AudioManager>.Instance.PlaySound(SoundType.ButtonClick);
-        LeanTween.scale(SmallArcadeButton, Vector3.zero, 0.2f).setOnComplete(delegate
+        LeanTween.scale(SmallArcadeButton, Vector3.zero, GameSettings.PlayDownscaleTime).setOnComplete(delegate
         {
             LaunchArcade();
         });

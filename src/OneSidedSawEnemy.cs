@@ -9,7 +9,7 @@ public class OneSidedSawEnemy : BaseEnemy
     {
         var direction = Random.value < 0.5f ? RingMovingDirection.ClockWise : RingMovingDirection.CounterClockWise;
 
-        InitEnemy(10.0f, settings.SpeedSettings, direction, RingMovingType.Pendulum, safeZone);
+        InitEnemy(GameSettings.SawEnemyStandartAngleSize, settings.SpeedSettings, direction, RingMovingType.Pendulum, safeZone);
     }
 
     public override void SetRingRadius(RingRadiusType radiusType)

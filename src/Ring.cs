@@ -366,7 +366,7 @@ public class Ring : MonoBehaviour
             for (int i = 0; i < holesCount; i++)
             {
                 var initialOpened = IsNewHoleInitialOpened(acs, hmo, acsis);
-                var hole = GenerateHole(RingRadiusType.Internal, holeForFinal ? 30 : holesSettings.Size.Value, holesSettings.SafeZone, initialOpened,
+                var hole = GenerateHole(RingRadiusType.Internal, holeForFinal ? GameSettings.FinalRingHoleSize : holesSettings.Size.Value, holesSettings.SafeZone, initialOpened,
                     holeForFinal, holeForTutorial, currentPositioningType);
                 if (hole != null)
                 {
@@ -392,9 +392,9 @@ public class Ring : MonoBehaviour
         hole.InitHole(size, safeZone, initialOpened, holeForFinal);
         hole.SetRingRadius(radius);
         if (holeForFinal)
-            hole.SetPosition(180);
+            hole.SetPosition(GameSettings.FinalRingHolePosition);
         else if (holeForTutorial)
-            hole.SetPosition(300);
+            hole.SetPosition(GameSettings.TutorialFirstRingHolePosition);
         else if (!SetFreePositionForHole(hole, currentPositioningType))
         {
             Destroy(holeGO);

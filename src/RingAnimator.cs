@@ -129,7 +129,7 @@ public class RingAnimator : RingAttachedObject
 		currentScaleAnimationTime += Time.deltaTime;
 		// For example, 0.2 seconds into a normal animation the easing function receives 0.2 / 0.4
 		// = 0.5.
-		var animationTime = startAnimation ? 1f : 0.4f;
+		var animationTime = startAnimation ? GameSettings.StartAnimationRingsAnimationTime : GameSettings.RingScaleAnimationTime;
 		var function = startAnimation ? GameSettings.StartAnimationRingsFunction : GameSettings.ScaleAnimationFunction;
 		var k = function(currentScaleAnimationTime / animationTime);
 

@@ -125,7 +125,7 @@ public abstract class RingItem : RingObject
     protected void FollowMagnetizing()
     {
         // Moves at 8 world units per second toward the player.
-        var followSpeed = Time.deltaTime * 8;
+        var followSpeed = Time.deltaTime * GameSettings.RingItemMagnetizedSpeed;
         transform.position = Vector3.MoveTowards(transform.position, GameManager.Instance.Player.transform.position, followSpeed);
 
         // Collects within 0.01 units; missChance 0 means it can never miss here.

@@ -78,9 +78,9 @@ public class ScoreBlock : MonoBehaviour
 
 		originalAnimationScale = new Vector3(animationScale, animationScale, 1f);
 		// The pulse grows to 1.3 times the fitted size.
-		finalAnimationScale = new Vector3(animationScale * 1.3f, animationScale * 1.3f, 1f);
+		finalAnimationScale = new Vector3(animationScale * GameSettings.ScoreAnimationScale, animationScale * GameSettings.ScoreAnimationScale, 1f);
 
-		ScoreAnimationCircle.SetFullEllipse(0.03f, ScoreBack.color, true);
+		ScoreAnimationCircle.SetFullEllipse(GameSettings.ScoreAnimationRingWidth, ScoreBack.color, true);
 		ScoreAnimationCircle.transform.localScale = originalAnimationScale;
 	}
 
@@ -208,15 +208,15 @@ public class ScoreBlock : MonoBehaviour
 
 		// Two tweens run in parallel, one for scale and one for alpha. Each completion resets its
 		// own property and hides the circle.
-		LeanTween.scale(ScoreAnimationCircle.gameObject, finalAnimationScale, 0.5f).setEaseOutCubic().setOnComplete(() => {
+		LeanTween.scale(ScoreAnimationCircle.gameObject, finalAnimationScale, GameSettings.ScoreAnimationTime).setEaseOutCubic().setOnComplete(() => {
 			ScoreAnimationCircle.transform.localScale = originalAnimationScale;
 			ScoreAnimationCircle.gameObject.SetActive(false);
 		});
 
 		LeanTween.value(ScoreAnimationCircle.gameObject, (value) => {
-			ScoreAnimationCircle.SetSegmentWidthColor(0.03f, new Color(1f, 1f, 1f, value));
-		}, 0.5f, 0f, 0.5f).setEaseOutQuad().setOnComplete(() => {
-				ScoreAnimationCircle.SetSegmentWidthColor(0.03f, ScoreBack.color);
+			ScoreAnimationCircle.SetSegmentWidthColor(GameSettings.ScoreAnimationRingWidth, new Color(1f, 1f, 1f, value));
+		}, 0.5f, 0f, GameSettings.ScoreAnimationTime).setEaseOutQuad().setOnComplete(() => {
+				ScoreAnimationCircle.SetSegmentWidthColor(GameSettings.ScoreAnimationRingWidth, ScoreBack.color);
 			ScoreAnimationCircle.gameObject.SetActive(false);
 		});
 	}

@@ -67,7 +67,7 @@ public class ScreenShaker : MonoBehaviour
 
 		// The amplitude is 10 pixels scaled by 1 minus LoseShakeFunction over time/0.6, so it
 		// follows that function across the 0.6 s.
-		float shake = 10f - 10f * GameSettings.LoseShakeFunction(actualShakeTime / 0.6f);
+		float shake = GameSettings.LoseShakeAmplitude - GameSettings.LoseShakeAmplitude * GameSettings.LoseShakeFunction(actualShakeTime / GameSettings.LoseShakeTime);
 		shake *= actualShakeSign;
 
 		for (int i = 0; i < objectsToShake.Length; i++) 
@@ -82,7 +82,7 @@ public class ScreenShaker : MonoBehaviour
 			}
 		}
 
-		if(actualShakeTime >= 0.6f)
+		if(actualShakeTime >= GameSettings.LoseShakeTime)
 		{
 			RestoreOrigins();
 			gameObject.SetActive(false);

@@ -16,23 +16,23 @@ public abstract class StandartPopup : BasePopup
 		// reopened mid-animation.
 		SetInitialPosition();
 
-		LeanTween.moveY(Body, FinalY, 0.4f).setEase(LeanTweenType.easeOutCirc);
+		LeanTween.moveY(Body, FinalY, GameSettings.PopupAppearTime).setEase(LeanTweenType.easeOutCirc);
 		// setRecursive(false) fades only the background image, not its children. The callback runs
 		// when this fade ends, and both tweens last 0.4 s.
-		LeanTween.alpha(Background, 0.8f, 0.4f).setRecursive(false).setOnComplete(afterAnimation);
+		LeanTween.alpha(Background, GameSettings.PopupBackAlpha, GameSettings.PopupAppearTime).setRecursive(false).setOnComplete(afterAnimation);
 	}
 
 	protected override void DisappearWithAnimation(Action afterAnimation)
 	{
 		// Target is half the screen plus half the body height below centre, so the body ends fully
 		// off-screen.
-		LeanTween.moveY(Body, -Screen.height / 2 - Body.sizeDelta.y / 2f, 0.4f).setEase(LeanTweenType.easeInCirc);
-		LeanTween.alpha(Background, 0f, 0.4f).setRecursive(false).setOnComplete(afterAnimation);
+		LeanTween.moveY(Body, -Screen.height / 2 - Body.sizeDelta.y / 2f, GameSettings.PopupDisappearTime).setEase(LeanTweenType.easeInCirc);
+		LeanTween.alpha(Background, 0f, GameSettings.PopupDisappearTime).setRecursive(false).setOnComplete(afterAnimation);
 	}
 
 	protected override void AppearNoAnimation()
 	{
-		Background.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.8f);
+		Background.GetComponent<Image>().color = new Color(0f, 0f, 0f, GameSettings.PopupBackAlpha);
 		Body.localPosition = new Vector3(0f, FinalY, Body.localPosition.z);
 	}
 

@@ -146,7 +146,7 @@ public class TwoSidedSawEnemy : BaseEnemy
         ParentSawSide = parentSawSide;
 
         var direction = Random.value < 0.5f ? RingMovingDirection.ClockWise : RingMovingDirection.CounterClockWise;
-        InitEnemy(10.0f, settings.SpeedSettings, direction, RingMovingType.Pendulum, safeZone);
+        InitEnemy(GameSettings.SawEnemyStandartAngleSize, settings.SpeedSettings, direction, RingMovingType.Pendulum, safeZone);
     }
 
     public override void SetRingRadius(RingRadiusType radiusType)

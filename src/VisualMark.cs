@@ -20,13 +20,13 @@ public class VisualMark : RingObject {
         float size = 0;
         switch (type) {
             case VisualMarkType.LastResult:
-                size = 12;
+                size = GameSettings.MarkLastResultAngleSize;
 
                 gameObject.name = "LastResultMark";
                 MainSprite.sprite = LastResultSprite;
                 break;
             case VisualMarkType.Record:
-                size = 12;
+                size = GameSettings.MarkRecordAngleSize;
 
                 gameObject.name = "RecordMark";
                 MainSprite.sprite = RecordSprite;
