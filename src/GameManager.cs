@@ -142,7 +142,7 @@ public class GameManager : Singleton<GameManager> {
 		// Builds ring geometry for eleven screen slots, from -6 (outermost, behind the player) to
 		// 4 (the degenerate final ring at the centre); Ring.SetRingParameters receives the whole
 		// table keyed by slot index.
-		for (int i = -6; i < VisibleRingsAfter; ++i) {
+		for (int i = -MaxVisibleRingsBefore; i < VisibleRingsAfter; ++i) {
 			RingParameters param = new RingParameters();
 			float external = 0;
 			float internak = 0;
@@ -235,13 +235,13 @@ public class GameManager : Singleton<GameManager> {
 		}
 
 		//calculating VisibleRingsBefore
-		for (int i = -1; i >= -6; --i) {
+		for (int i = -1; i >= -MaxVisibleRingsBefore; --i) {
 
 			//первое выше половины экрана
 			if (uiOrderParameters[i].ExternalRadius > screenRect.height / 2) {
 
 				//прерываем цикл
-				if (i <= -6) {
+				if (i <= -MaxVisibleRingsBefore) {
 					break;
 				}
 
@@ -563,7 +563,7 @@ public class GameManager : Singleton<GameManager> {
 		int playerIndex = rings.IndexOf(PlayerRing);
 
 		//генерируем до тех пор, пока до конца кол-во не станет равно желаемым
-		for (int ni = 5 - (rings.Count - playerIndex), i = 0; i < ni; ++i) {
+		for (int ni = VisibleRingsAfter - (rings.Count - playerIndex), i = 0; i < ni; ++i) {
 			FillRing(AddNewRing());
 		}
 	}

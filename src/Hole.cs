@@ -148,8 +148,8 @@ public class Hole : RingObject
     public override void UpdateScaleColorAnimation(float animationStage) { }
 
     /// <summary>
-    /// Maps objects to a value: ForbiddenAlways keeps them forever, -99 keeps them until they stop
-    /// touching the hole, any other value is seconds left.
+    /// Maps objects to a value: ForbiddenAlways keeps them forever, ForbiddenTillCollide keeps them
+    /// until they stop touching the hole, any other value is seconds left.
     /// </summary>
     private Dictionary<MoveableRingObject, float> forbiddenObjects = new Dictionary<MoveableRingObject, float>();
     private RingSegmentInfo leftSideSegment = new RingSegmentInfo(0, 0);
@@ -206,8 +206,9 @@ public class Hole : RingObject
 
     public void AddForbiddenTillCollideObject(MoveableRingObject ringObject)
     {
-        // -99 is the marker for "until no longer touching", handled in ManageForbiddenList.
-        forbiddenObjects[ringObject] = -99f;
+        // ForbiddenTillCollide is the marker for "until no longer touching", handled in
+        // ManageForbiddenList.
+        forbiddenObjects[ringObject] = RingObject.ForbiddenTillCollide;
     }
 
     public bool IsObjectForbidden(MoveableRingObject ringObject)
@@ -226,7 +227,7 @@ public class Hole : RingObject
             {
                 continue;
             }
-            else if (forbiddenObjects[key] == -99f)
+            else if (forbiddenObjects[key] == RingObject.ForbiddenTillCollide)
             {
                 if (!IsHoleTouchedObject(key))
                 {

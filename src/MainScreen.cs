@@ -249,7 +249,7 @@ public class MainScreen : BaseScreen
     private void ActivateDailyRewards()
     {
         // Daily rewards switch on after 3 total plays and are reported only once.
-        if (!PlayerData.DailyRewardsActivated && PlayerData.TotalPlaysCount >= 3)
+        if (!PlayerData.DailyRewardsActivated && PlayerData.TotalPlaysCount >= DailyRewardManager.DailyRewardsActivateGames)
         {
             PlayerData.DailyRewardsActivated = true;
             Singleton<AnalyticsManager>.Instance.RegisterDailyRewardActivated();

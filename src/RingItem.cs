@@ -5,8 +5,8 @@ using UnityEngine;
 public abstract class RingItem : RingObject
 {
     /// <summary>
-    /// Same encoding as Hole: ForbiddenAlways is permanent, -99 lasts until no longer touching,
-    /// other values are seconds remaining.
+    /// Same encoding as Hole: ForbiddenAlways is permanent, ForbiddenTillCollide lasts until no
+    /// longer touching, other values are seconds remaining.
     /// </summary>
     protected Dictionary<MoveableRingObject, float> forbiddenObjects = new Dictionary<MoveableRingObject, float>();
 
@@ -71,7 +71,7 @@ public abstract class RingItem : RingObject
 
     public void AddForbiddenTillCollideObject(MoveableRingObject ringObject)
     {
-        forbiddenObjects[ringObject] = -99f;
+        forbiddenObjects[ringObject] = RingObject.ForbiddenTillCollide;
     }
 
     public bool IsObjectForbidden(MoveableRingObject ringObject)
@@ -88,7 +88,7 @@ public abstract class RingItem : RingObject
             {
                 continue;
             }
-            else if (forbiddenObjects[key] == -99f)
+            else if (forbiddenObjects[key] == RingObject.ForbiddenTillCollide)
             {
                 if (!IsItemTouchedObject(key))
                 {
