@@ -107,10 +107,9 @@ public class AudioManager : Singleton<AudioManager>
 	}
 
 	/// <summary>
-	/// Despite the name this lowers volume from musicPower to 0 over 0.1 s, then runs the callback
-	/// if one is given.
+	/// Lowers volume from musicPower to 0 over 0.1 s, then runs the callback if one is given.
 	/// </summary>
-	public void FadeInMusic(System.Action callback)
+	public void FadeOutMusic(System.Action callback)
 	{
 		LeanTween.value(gameObject, (float value) => {
 			musicSource.volume = value;
@@ -124,7 +123,7 @@ public class AudioManager : Singleton<AudioManager>
 	/// <summary>
 	/// Raises volume back from 0 to musicPower over 0.1 s.
 	/// </summary>
-	public void FadeOutMusic()
+	public void FadeInMusic()
 	{
 		LeanTween.value(gameObject, value => {
 			musicSource.volume = value;

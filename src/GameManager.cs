@@ -144,52 +144,52 @@ public class GameManager : Singleton<GameManager> {
 		// table keyed by slot index.
 		for (int i = -MaxVisibleRingsBefore; i < VisibleRingsAfter; ++i) {
 			RingParameters param = new RingParameters();
-			float external = 0;
-			float internak = 0;
-			float extras = 0f;
-			float intras = 0f;
+			float externalRadius = 0;
+			float internalRadius = 0;
+			float objectScale = 0f;
+			float holeScale = 0f;
 			float rotMult = 1f;
 
 			//для отрицательных индексов - просто считаем
 			if (i <= 0) {
 				// Rings at slot 0 and below are one part wide, with radii stepping by a whole part
 				// per slot: slot 0 spans 2.5 to 1.5 parts and slot -6 spans 8.5 to 7.5 parts.
-				external = (5 + -i * 2) * partSideMin / 2f;
-				internak = (5 + -(i + 1) * 2) * partSideMin / 2f;
+				externalRadius = (5 + -i * 2) * partSideMin / 2f;
+				internalRadius = (5 + -(i + 1) * 2) * partSideMin / 2f;
 				switch (i) {
 					case -6:
-						extras = 0.25f;
-						intras = 0.25f;
+						objectScale = 0.25f;
+						holeScale = 0.25f;
 						rotMult = 12f;
 						break;
 					case -5:
-						extras = 0.28f;
-						intras = 0.30f;
+						objectScale = 0.28f;
+						holeScale = 0.30f;
 						rotMult = 10.7f;
 						break;
 					case -4:
-						extras = 0.332f;
-						intras = 0.35f;
+						objectScale = 0.332f;
+						holeScale = 0.35f;
 						rotMult = 9f;
 						break;
 					case -3:
-						extras = 0.400f;
-						intras = 0.45f;
+						objectScale = 0.400f;
+						holeScale = 0.45f;
 						rotMult = 7.5f;
 						break;
 					case -2:
-						extras = 0.5f;
-						intras = 0.55f;
+						objectScale = 0.5f;
+						holeScale = 0.55f;
 						rotMult = 6f;
 						break;
 					case -1:
-						extras = 0.640f;
-						intras = 0.750f;
+						objectScale = 0.640f;
+						holeScale = 0.750f;
 						rotMult = 4.7f;
 						break;
 					case 0:
-						extras = 1f;
-						intras = 1f;
+						objectScale = 1f;
+						holeScale = 1f;
 						rotMult = 3f;
 						break;
 				}
@@ -198,37 +198,37 @@ public class GameManager : Singleton<GameManager> {
 			// Slots 1 to 3 shrink toward the centre and stop following the one-part rule: slot 1
 			// spans 1.5 to 0.75 parts, slot 2 spans 0.75 to 0.25, and slot 3 reaches radius 0.
 			if (i == 1) {
-				external = 1.5f * partSideMin;
-				internak = 0.75f * partSideMin;
-				extras = 1.32f;
-				intras = 1f;
+				externalRadius = 1.5f * partSideMin;
+				internalRadius = 0.75f * partSideMin;
+				objectScale = 1.32f;
+				holeScale = 1f;
 				rotMult = 2.2f;
 			} else if (i == 2) {
-				external = 0.75f * partSideMin;
-				internak = 0.25f * partSideMin;
-				extras = 1f;
-				intras = 1f;
+				externalRadius = 0.75f * partSideMin;
+				internalRadius = 0.25f * partSideMin;
+				objectScale = 1f;
+				holeScale = 1f;
 				rotMult = 1.5f;
 			} else if (i == 3) {
-				external = 0.25f * partSideMin;
-				internak = 0f; //finish
-				extras = 1f;
-				intras = 1f;
+				externalRadius = 0.25f * partSideMin;
+				internalRadius = 0f; //finish
+				objectScale = 1f;
+				holeScale = 1f;
 				rotMult = 0.75f;
 			} else if (i == 4) { //финальное кольцо - вырожденный отрезок, в котором внешний и внутренний радиусы равны 0
-				external = 0f;
-				internak = 0f;
-				extras = 1f;
-				intras = 1f;
+				externalRadius = 0f;
+				internalRadius = 0f;
+				objectScale = 1f;
+				holeScale = 1f;
 				rotMult = 0f;
 			}
 
-			param.ExternalRadius = external;
-			param.InternalRadius = internak;
-			param.RingWidth = external - internak;
-			param.BaseRadius = Mathf.Lerp(internak, external, 0.5f); //центр кольца как среднее арифметическое внешнего и внутреннего радиусов
-			param.RingObjectScale = extras;
-			param.HoleScale = intras;
+			param.ExternalRadius = externalRadius;
+			param.InternalRadius = internalRadius;
+			param.RingWidth = externalRadius - internalRadius;
+			param.BaseRadius = Mathf.Lerp(internalRadius, externalRadius, 0.5f); //центр кольца как среднее арифметическое внешнего и внутреннего радиусов
+			param.RingObjectScale = objectScale;
+			param.HoleScale = holeScale;
 			param.RingObjectRotationMult = rotMult;
 
 			uiOrderParameters.Add(i, param);
@@ -776,10 +776,10 @@ public class GameManager : Singleton<GameManager> {
 
 				//мигаем, показываем победу :)
 				isNewRecord = true;
-				Singleton<AudioManager>.Instance.FadeInMusic(() => {
+				Singleton<AudioManager>.Instance.FadeOutMusic(() => {
 					Singleton<AudioManager>.Instance.PlaySound(SoundType.RecordGame);
 
-					LeanTween.delayedCall(0.8f, Singleton<AudioManager>.Instance.FadeOutMusic);
+					LeanTween.delayedCall(0.8f, Singleton<AudioManager>.Instance.FadeInMusic);
 				});
 
 				needPlayScoreSound = false;

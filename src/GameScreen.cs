@@ -52,9 +52,9 @@ public class GameScreen : BaseScreen
             {
                 // Viewport (0,0) and (1,1) are the bottom-left and top-right corners, so the rect
                 // spans the whole visible world area of the main camera.
-                Vector3 position = Camera.main.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
-                Vector3 vector = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
-                screenRect = new Rect(position.x, position.y, vector.x - position.x, vector.y - position.y);
+                Vector3 bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
+                Vector3 topRight = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
+                screenRect = new Rect(bottomLeft.x, bottomLeft.y, topRight.x - bottomLeft.x, topRight.y - bottomLeft.y);
             }
 
             return screenRect;
@@ -109,17 +109,17 @@ public class GameScreen : BaseScreen
             currentFakeMainCircleScaleAnimationTime += Time.deltaTime;
             // Elapsed time is normalised over 1.3 seconds, e.g. 0.65 s gives an input of 0.5 to
             // the easing function.
-            float num = GameSettings.StartAnimationRingsFunction(currentFakeMainCircleScaleAnimationTime / 1.3f);
+            float animationStage = GameSettings.StartAnimationRingsFunction(currentFakeMainCircleScaleAnimationTime / 1.3f);
             // The block is cleared when the game starts, which can happen before the animation
             // reaches 1, so the null check is needed.
             if (actualFakeBlock != null)
             {
-                actualFakeBlock.Circle.UpdateScaleColorAnimation(num);
+                actualFakeBlock.Circle.UpdateScaleColorAnimation(animationStage);
             }
 
             // The animation stops once the eased value reaches 1, not when the time runs out, so
             // it depends on the function reaching 1.
-            if (num >= 1f)
+            if (animationStage >= 1f)
             {
                 currentFakeMainCircleScaleAnimationTime = -1f;
             }

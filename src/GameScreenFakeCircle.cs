@@ -13,12 +13,12 @@ public class GameScreenFakeCircle : ScaleColorAnimationSupported
             // The scale is taken from the ring that sits VisibleRingsBefore steps before the
             // current one.
             RingParameters ringParameters = Ring.GetRingParameters(-GameManager.VisibleRingsBefore);
-            Vector3[] array = new Vector3[4];
-            ((RectTransform)base.transform).GetWorldCorners(array);
-            float num = array[2].y - array[0].y;
+            Vector3[] corners = new Vector3[4];
+            ((RectTransform)base.transform).GetWorldCorners(corners);
+            float height = corners[2].y - corners[0].y;
             // Scale = ring diameter divided by the circle's world height, plus 10%. For example, a
             // radius of 2 and a height of 1 give a scale of 4.4.
-            return ringParameters.ExternalRadius * 2f / num * 1.1f;
+            return ringParameters.ExternalRadius * 2f / height * 1.1f;
         }
     }
 

@@ -71,10 +71,10 @@ public class ScoreBlock : MonoBehaviour
 		var worldCorners = new Vector3[4];
 		((RectTransform)transform).GetWorldCorners(worldCorners);
 
-		// Despite the name, this is the block's world-space height. Dividing by the lossy scale
-		// and by 2 gives the local scale at which the unit-radius circle fits the block.
-		var width = worldCorners[2].y - worldCorners[0].y;
-		var animationScale = width / transform.lossyScale.x / 2f;
+		// The block's world-space height. Dividing by the lossy scale and by 2 gives the local
+		// scale at which the unit-radius circle fits the block.
+		var height = worldCorners[2].y - worldCorners[0].y;
+		var animationScale = height / transform.lossyScale.x / 2f;
 
 		originalAnimationScale = new Vector3(animationScale, animationScale, 1f);
 		// The pulse grows to 1.3 times the fitted size.

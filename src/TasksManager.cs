@@ -19,13 +19,13 @@ public class TasksManager : Singleton<TasksManager>
 	{
 		get
 		{
-			int num = PlayerData.ActiveTaskNum;
-			if (num < 0 || num >= this.tasks.Count)
+			int activeTaskNum = PlayerData.ActiveTaskNum;
+			if (activeTaskNum < 0 || activeTaskNum >= this.tasks.Count)
 			{
 				return null;
 			}
 
-			return this.tasks[num];
+			return this.tasks[activeTaskNum];
 		}
 	}
 
