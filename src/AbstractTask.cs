@@ -96,7 +96,7 @@ public abstract class AbstractTask : MonoBehaviour
 	/// </summary>
 	public virtual float GetProgress()
 	{
-		return (float)this.GetCurrentValue() / (float)this.GetGoalValue();
+		return (float)this.GetCurrentValue() / this.GetGoalValue();
 	}
 
 	public void FillRewardIcon(Image rewardIcon)

@@ -92,13 +92,13 @@ public class EasingFunction {
     public static float In(float k) {
       if (k <= 0.0D) return 0.0f;
       if (k >= 1.0D) return 1f;
-      return (float) ((double) k * (double) k);
+      return (float) ((double) k * k);
     }
 
     public static float Out(float k) {
       if (k <= 0.0D) return 0.0f;
       if (k >= 1.0D) return 1f;
-      return (float) ((double) k * (2.0 - (double) k));
+      return (float) (k * (2.0 - k));
     }
 
     public static float InOut(float k) {
@@ -106,8 +106,8 @@ public class EasingFunction {
       if (k >= 1.0D) return 1f;
       // InOut curves double k, use the In half below 1 and a shifted Out half above it. Example: k
       // = 0.75 becomes 1.5, --k gives 0.5, and the result is -0.5 * (0.5 * -1.5 - 1) = 0.875.
-      if ((double) (k *= 2f) < 1.0D) return (float) ( 0.5 * (double) k * (double) k);
-      return (float) (-0.5 * ((double) --k * ((double) k - 2.0) - 1.0));
+      if ((k *= 2f) < 1.0D) return (float) ( 0.5 * k * k);
+      return (float) (-0.5 * (--k * (k - 2.0) - 1.0));
     }
   }
 
@@ -123,80 +123,79 @@ public class EasingFunction {
       if (k >= 1.0D) return 1f;
       // --k shifts to k - 1, which is negative inside the range; k = 0.5 gives 1 + (-0.5)^3 =
       // 0.875.
-      return 1f + (float) ((double) --k * (double) k * k);
+      return 1f + (float) ((double) --k * k * k);
     }
 
     public static float InOut(float k) {
       if (k <= 0.0D) return 0.0f;
       if (k >= 1.0D) return 1f;
-      if ((double) (k  *= 2f) < 1.0D) return (float) (0.5 * k * k * k);
+      if ((k  *= 2f) < 1.0D) return (float) (0.5 * k * k * k);
       return  (float) (0.5 * ((double) (k -= 2f) * k * k + 2.0));
     }
   }
 
   public class Quartic {
     public static float In(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      return (float) ((double) k * (double) k * (double) k * (double) k);
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      return (float) ((double) k * k * k * k);
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0D)
+      if (k <= 0.0D)
         return 0.0f;
-      if ((double) k >= 1.0D)
+      if (k >= 1.0D)
         return 1f;
-      return (float) (1.0 - (double) --k * (double) k * (double) k * (double) k);
+      return (float) (1.0 - (double) --k * k * k * k);
     }
 
     public static float InOut(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      if ((double) (k *= 2f) < 1.0D) return (float) (0.5 * (double) k * (double) k * (double) k * (double) k);
-      return (float) (-0.5 * ((double) (k -= 2f) * (double) k * (double) k * (double) k - 2.0));
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      if ((k *= 2f) < 1.0D) return (float) (0.5 * k * k * k * k);
+      return (float) (-0.5 * ((double) (k -= 2f) * k * k * k - 2.0));
     }
   }
 
   public class Quintic {
     public static float In(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      return (float) ((double) k * (double) k * (double) k * (double) k * (double) k);
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      return (float) ((double) k * k * k * k * k);
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      return 1f + (float) ((double) --k * (double) k * (double) k * (double) k * (double) k);
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      return 1f + (float) ((double) --k * k * k * k * k);
     }
 
     public static float InOut(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      if ((double) (k *= 2f) < 1.0D) return (float) (0.5 * (double) k * (double) k * (double) k * (double) k * (double) k);
-      return (float) (0.5 * ((double) (k -= 2f) * (double) k * (double) k * (double) k * (double) k + 2.0));
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      if ((k *= 2f) < 1.0D) return (float) (0.5 * k * k * k * k * k);
+      return (float) (0.5 * ((double) (k -= 2f) * k * k * k * k + 2.0));
     }
   }
 
   public class Sinusoidal {
     public static float In(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      // 3.14159274f is pi in float precision, so the argument runs from 0 to pi/2 across the
-      // range.
-      return 1f - Mathf.Cos(k * 3.14159274f / 2f);
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      // The argument runs from 0 to pi/2 across the range.
+      return 1f - Mathf.Cos(k * Mathf.PI / 2f);
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      return Mathf.Sin(k * 3.14159274f / 2f);
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      return Mathf.Sin(k * Mathf.PI / 2f);
     }
 
     public static float InOut(float k) {
-      if ((double) k <= 0.0D) return 0.0f;
-      if ((double) k >= 1.0D) return 1f;
-      return (float) (0.5 * (1.0 - (double) Mathf.Cos(3.14159274f * k)));
+      if (k <= 0.0D) return 0.0f;
+      if (k >= 1.0D) return 1f;
+      return (float) (0.5 * (1.0 - Mathf.Cos(Mathf.PI * k)));
     }
   }
 
@@ -211,19 +210,19 @@ public class EasingFunction {
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0f) return 0.0f;
-      if ((double) k >= 1.0f) return 1f;
-      if ((double) k == 1.0f) return 1f;
+      if (k <= 0.0f) return 0.0f;
+      if (k >= 1.0f) return 1f;
+      if (k == 1.0f) return 1f;
       // At k = 1 this would give 1 - 1/1024; the clamp above returns an exact 1 instead.
-      return (float) (1.0 - (double) Mathf.Pow(2f, -10f * k));
+      return (float) (1.0 - Mathf.Pow(2f, -10f * k));
     }
 
     public static float InOut(float k) {
       if (k <= 0.0f) return 0.0f;
       if (k >= 1.0f) return 1f;
-      if ((double) (k *= 2f) < 1.0)
+      if ((k *= 2f) < 1.0)
         return 0.5f * Mathf.Pow(1024f, k - 1f);
-      return (float) (0.5 * ( (double) -Mathf.Pow(2f, -10f * (k - 1f)) + 2.0));
+      return (float) (0.5 * ( -Mathf.Pow(2f, -10f * (k - 1f)) + 2.0));
     }
   }
 
@@ -231,50 +230,50 @@ public class EasingFunction {
     public static float In(float k) {
       if (k <= 0.0f) return 0.0f;
       if (k >= 1.0f) return 1f;
-      return (float) (1.0 - (double) Mathf.Sqrt(1f - k * k));
+      return (float) (1.0 - Mathf.Sqrt(1f - k * k));
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0f) return 0.0f;
-      if ((double) k >= 1.0f) return 1f;
+      if (k <= 0.0f) return 0.0f;
+      if (k >= 1.0f) return 1f;
       // --k makes k negative, so 1 - k*k stays in (0, 1] and Sqrt never sees a negative.
       return Mathf.Sqrt(1f - --k * k);
     }
 
     public static float InOut(float k) {
-      if ((double) k <= 0.0f) return 0.0f;
-      if ((double) k >= 1.0f) return 1f;
-      if ((double) (k *= 2f) < 1.0) return (float) (-0.5 * ( (double) Mathf.Sqrt(1f - k * k) - 1.0));
-      return (float) (0.5 * ((double) Mathf.Sqrt(1f - (k -= 2f) * k) + 1.0));
+      if (k <= 0.0f) return 0.0f;
+      if (k >= 1.0f) return 1f;
+      if ((k *= 2f) < 1.0) return (float) (-0.5 * ( Mathf.Sqrt(1f - k * k) - 1.0));
+      return (float) (0.5 * (Mathf.Sqrt(1f - (k -= 2f) * k) + 1.0));
     }
   }
 
   public class Elastic {
     public static float In(float k) {
-      if ((double) k <= 0.0) return 0.0f;
-      if ((double) k >= 1.0) return 1f;
+      if (k <= 0.0) return 0.0f;
+      if (k >= 1.0) return 1f;
       // After --k, k lies in (-1, 0). At the original k = 1, k becomes 0, the sine is -1 and the
       // result is -1 * 1 * -1 = 1.
       return (float) (-(double) Mathf.Pow(2f, 10f * --k) *
-                      (double) Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f));
+                      Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f));
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0) return 0.0f;
-      if ((double) k >= 1.0) return 1f;
+      if (k <= 0.0) return 0.0f;
+      if (k >= 1.0) return 1f;
       // 6.28318548f is 2 pi, so the sine has period 0.4, and the 0.1 shift is a quarter period. At
       // k = 0 the sine is -1, giving 1 * -1 + 1 = 0, so the curve starts at 0 and settles at 1.
-      return (float) ((double) Mathf.Pow(2f, -10f * k) * (double) Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f) + 1.0);
+      return (float) ((double) Mathf.Pow(2f, -10f * k) * Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f) + 1.0);
     }
 
     public static float InOut(float k) {
-      if ((double) k <= 0.0) return 0.0f;
-      if ((double) k >= 1.0) return 1f;
-      if ((double) (k *= 2f) < 1.0)
-        return (float) (-0.5 * (double) Mathf.Pow(2f, 10f * --k) *
-                        (double) Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f));
+      if (k <= 0.0) return 0.0f;
+      if (k >= 1.0) return 1f;
+      if ((k *= 2f) < 1.0)
+        return (float) (-0.5 * Mathf.Pow(2f, 10f * --k) *
+                        Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f));
       return (float) ((double) Mathf.Pow(2f, -10f * --k) *
-                      (double) Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f) * 0.5 + 1.0);
+                      Mathf.Sin((k - 0.1f) * 6.28318548f / 0.4f) * 0.5 + 1.0);
     }
   }
 
@@ -291,20 +290,20 @@ public class EasingFunction {
     public static float In(float k) {
       if (k <= 0.0) return 0.0f;
       if (k >= 1.0) return 1f;
-      return (float) ((double) k * (double) k * (((double) s + 1.0) * (double) k - (double) s));
+      return (float) ((double) k * k * ((s + 1.0) * k - s));
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0) return 0.0f;
-      if ((double) k >= 1.0) return 1f;
-      return (float) ((double) --k * (double) k * (((double) s + 1.0) * (double) k + (double) s) + 1.0);
+      if (k <= 0.0) return 0.0f;
+      if (k >= 1.0) return 1f;
+      return (float) ((double) --k * k * ((s + 1.0) * k + s) + 1.0);
     }
 
     public static float InOut(float k) {
-      if ((double) k <= 0.0) return 0.0f;
-      if ((double) k >= 1.0) return 1f;
-      if ((double) (k *= 2f) < 1.0) return (float) (0.5 * ((double) k * (double) k * (((double) s2 + 1.0) * (double) k - (double) s2)));
-      return (float) (0.5 * ((double) (k -= 2f) * (double) k * (((double) s2 + 1.0) * (double) k + (double) s2) + 2.0));
+      if (k <= 0.0) return 0.0f;
+      if (k >= 1.0) return 1f;
+      if ((k *= 2f) < 1.0) return (float) (0.5 * ((double) k * k * ((s2 + 1.0) * k - s2)));
+      return (float) (0.5 * ((double) (k -= 2f) * k * ((s2 + 1.0) * k + s2) + 2.0));
     }
   }
 
@@ -317,16 +316,16 @@ public class EasingFunction {
     }
 
     public static float Out(float k) {
-      if ((double) k <= 0.0) return 0.0f;
-      if ((double) k >= 1.0) return 1f;
+      if (k <= 0.0) return 0.0f;
+      if (k >= 1.0) return 1f;
       // 7.5625 is 121/16, so the first arc reaches exactly 1 at k = 4/11. Each later arc is a
       // smaller bounce centred at 6/11, 9/11 and 21/22, with lows of 3/4, 15/16 and 63/64.
-      if ((double) k < 4.0 / 11.0) return (float) (7.5625 * (double) k * (double) k);
-      if ((double) k < 8.0 / 11.0)
-        return (float) (7.5625 * (double) (k -= 6f / 11f) * (double) k + 3.0 / 4.0);
-      if ((double) k < 10.0 / 11.0)
-        return (float) (7.5625 * (double) (k -= 9f / 11f) * (double) k + 15.0 / 16.0);
-      return (float) (7.5625 * (double) (k -= 21f / 22f) * (double) k + 63.0 / 64.0);
+      if (k < 4.0 / 11.0) return (float) (7.5625 * k * k);
+      if (k < 8.0 / 11.0)
+        return (float) (7.5625 * (k -= 6f / 11f) * k + 3.0 / 4.0);
+      if (k < 10.0 / 11.0)
+        return (float) (7.5625 * (k -= 9f / 11f) * k + 15.0 / 16.0);
+      return (float) (7.5625 * (k -= 21f / 22f) * k + 63.0 / 64.0);
     }
 
     public static float InOut(float k) {

@@ -136,7 +136,7 @@ public class ThemesPlayersManager : Singleton<ThemesPlayersManager>
 			{
 				int currentMixRingIndex = ring.IndexFromStart - currentMixStart + 1;
 				// E.g. 3 adaptation rings give stages 1/4, 2/4, 3/4, never reaching 0 or 1.
-				float mixStage = (float)(currentMixRingIndex) / (float)(themeTo.AdaptationRingsCount + 1);
+				float mixStage = (float)currentMixRingIndex / (themeTo.AdaptationRingsCount + 1);
 				return GameTheme.MixThemes(mixStage, themeFrom, themeTo);
 			}
 			else
