@@ -26,8 +26,8 @@ public class ApplicationManager : MonoBehaviour
 
 		// Marking the default theme and player as purchased on every launch keeps them always
 		// owned.
-		PlayerData.SetThemePurchased("YellowSimple");
-		PlayerData.SetPlayerPurchased("PurpleBall");
+		PlayerData.SetThemePurchased(ThemesPlayersManager.StartDefaultThemeId);
+		PlayerData.SetPlayerPurchased(ThemesPlayersManager.StartDefaultPlayerId);
 
 		ViewManager.GetScreen<MainScreen>().Show(MainScreenShowMode.Regular);
 

@@ -35,7 +35,7 @@ public class AudioManager : Singleton<AudioManager>
 	/// </summary>
 	public void PlaySound(SoundType sound, bool forced = false)
 	{
-		if (!GetOn("Sound") && !forced) {
+		if (!GetOn(PlayerPrefsUtils.SoundPrefs) && !forced) {
 			return;
 		}
 		
@@ -50,7 +50,7 @@ public class AudioManager : Singleton<AudioManager>
 
 	public void StartMusic()
 	{
-		if (!GetOn("Music")) {
+		if (!GetOn(PlayerPrefsUtils.MusicPrefs)) {
 			return;
 		}
 		musicSource.clip = music;
@@ -65,7 +65,7 @@ public class AudioManager : Singleton<AudioManager>
 
 	public void ResumeMusic()
 	{
-		if (!GetOn ("Music")) {
+		if (!GetOn (PlayerPrefsUtils.MusicPrefs)) {
 			return;
 		}
 
@@ -92,16 +92,16 @@ public class AudioManager : Singleton<AudioManager>
 	/// </summary>
 	public void OnOffSound(bool on)
 	{
-		if(GetOn("Sound") != on) {
-			PlayerPrefs.SetInt("Sound", on ? 1 : 0);
+		if(GetOn(PlayerPrefsUtils.SoundPrefs) != on) {
+			PlayerPrefs.SetInt(PlayerPrefsUtils.SoundPrefs, on ? 1 : 0);
 			OnSounsStateChanged();
 		}
 	}
 	
 	public void OnOffMusic(bool on)
 	{
-		if(GetOn("Music") != on) {
-			PlayerPrefs.SetInt("Music", on ? 1 : 0);
+		if(GetOn(PlayerPrefsUtils.MusicPrefs) != on) {
+			PlayerPrefs.SetInt(PlayerPrefsUtils.MusicPrefs, on ? 1 : 0);
 			OnMusicStateChanged();
 		}
 	}

@@ -304,8 +304,8 @@ public class MainScreen : BaseScreen
     private void UpdatePlayerIcon()
     {
         AbstractPlayer currentPlayer = Singleton<ThemesPlayersManager>.Instance.GetCurrentPlayer(null);
-        // The PurpleBall player gets the brush sprite instead of its own icon.
-        if (currentPlayer.PlayerId != "PurpleBall")
+        // The start default player (PurpleBall) gets the brush sprite instead of its own icon.
+        if (currentPlayer.PlayerId != ThemesPlayersManager.StartDefaultPlayerId)
         {
             currentPlayer.FillIcon(PlayerIcon);
         }

@@ -8,7 +8,7 @@ public class MusicButton : SwitchButton
 	protected override int GetCurrentStateIndex()
 	{
 		// Sprite index 1 means music on and 0 means off.
-		return Singleton<AudioManager>.Instance.GetOn("Music") ? 1 : 0;
+		return Singleton<AudioManager>.Instance.GetOn(PlayerPrefsUtils.MusicPrefs) ? 1 : 0;
 	}
 
 	protected override void SetNextState()

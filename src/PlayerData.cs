@@ -17,16 +17,16 @@ public static class PlayerData
     /// </summary>
     public static string UserId
     {
-        set { PlayerPrefs.SetString("user_id", value); }
+        set { PlayerPrefs.SetString(PlayerPrefsUtils.UserIdKey, value); }
         get
         {
             // Until a user id is stored, this falls back to the device id.
-            if (!PlayerPrefs.HasKey("user_id"))
+            if (!PlayerPrefs.HasKey(PlayerPrefsUtils.UserIdKey))
             {
 				return DeviceId;
             }
 
-            return PlayerPrefs.GetString("user_id");
+            return PlayerPrefs.GetString(PlayerPrefsUtils.UserIdKey);
         }
     }
 
@@ -39,12 +39,12 @@ public static class PlayerData
         {
             // The GUID is created lazily and lowercased, then kept from then on, so later reads
             // return the same id.
-            if (!PlayerPrefs.HasKey("device_id"))
+            if (!PlayerPrefs.HasKey(PlayerPrefsUtils.DeviceIdKey))
             {
-                PlayerPrefs.SetString("device_id", System.Guid.NewGuid().ToString().ToLower());
+                PlayerPrefs.SetString(PlayerPrefsUtils.DeviceIdKey, System.Guid.NewGuid().ToString().ToLower());
             }
 
-            return PlayerPrefs.GetString("device_id");
+            return PlayerPrefs.GetString(PlayerPrefsUtils.DeviceIdKey);
         }
     }
 
@@ -53,16 +53,16 @@ public static class PlayerData
     /// </summary>
     public static bool NotificationsEnabled
     {
-        set { PlayerPrefs.SetInt("NotificationsEnabled", value ? 1 : 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.NotificationsEnabled, value ? 1 : 0); }
         // Defaults to enabled. RegisteredForNotifications defaults to false, and both must be true
         // for anything to be scheduled.
-        get { return PlayerPrefs.GetInt("NotificationsEnabled", 1) == 1; }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.NotificationsEnabled, 1) == 1; }
     }
 
     public static bool RegisteredForNotifications
     {
-        set { PlayerPrefs.SetInt("RegisteredForNotifications", value ? 1 : 0); }
-        get { return PlayerPrefs.GetInt("RegisteredForNotifications", 0) == 1; }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.RegisteredForNotifications, value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.RegisteredForNotifications, 0) == 1; }
     }
 
     #endregion
@@ -74,8 +74,8 @@ public static class PlayerData
     /// </summary>
     public static int ArcadeRecordScore
     {
-        get { return PlayerPrefs.GetInt("ArcadeRecordScore", 0); }
-        set { PlayerPrefs.SetInt("ArcadeRecordScore", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.ArcadeRecordScore, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.ArcadeRecordScore, value); }
     }
 
     /// <summary>
@@ -85,8 +85,8 @@ public static class PlayerData
     {
         // -100 means no run has been recorded yet. The other ring values below use the same
         // default.
-        get { return PlayerPrefs.GetInt("ArcadeRecordRing", -100); }
-        set { PlayerPrefs.SetInt("ArcadeRecordRing", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.ArcadeRecordRing, -100); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.ArcadeRecordRing, value); }
     }
 
     /// <summary>
@@ -94,14 +94,14 @@ public static class PlayerData
     /// </summary>
     public static int ArcadeLastRing
     {
-        get { return PlayerPrefs.GetInt("ArcadeLastRing", -100); }
-        set { PlayerPrefs.SetInt("ArcadeLastRing", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.ArcadeLastRing, -100); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.ArcadeLastRing, value); }
     }
 
     public static float ArcadeLastAngle
     {
-        get { return PlayerPrefs.GetFloat("ArcadeLastAngle", 0); }
-        set { PlayerPrefs.SetFloat("ArcadeLastAngle", value); }
+        get { return PlayerPrefs.GetFloat(PlayerPrefsUtils.ArcadeLastAngle, 0); }
+        set { PlayerPrefs.SetFloat(PlayerPrefsUtils.ArcadeLastAngle, value); }
     }
 
     /// <summary>
@@ -109,8 +109,8 @@ public static class PlayerData
     /// </summary>
     public static int HellRecordScore
     {
-        get { return PlayerPrefs.GetInt("HellRecordScore", 0); }
-        set { PlayerPrefs.SetInt("HellRecordScore", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.HellRecordScore, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.HellRecordScore, value); }
     }
 
     /// <summary>
@@ -118,8 +118,8 @@ public static class PlayerData
     /// </summary>
     public static int HellRecordRing
     {
-        get { return PlayerPrefs.GetInt("HellRecordRing", -100); }
-        set { PlayerPrefs.SetInt("HellRecordRing", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.HellRecordRing, -100); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.HellRecordRing, value); }
     }
 
     /// <summary>
@@ -127,14 +127,14 @@ public static class PlayerData
     /// </summary>
     public static int HellLastRing
     {
-        get { return PlayerPrefs.GetInt("HellLastRing", -100); }
-        set { PlayerPrefs.SetInt("HellLastRing", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.HellLastRing, -100); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.HellLastRing, value); }
     }
 
     public static float HellLastAngle
     {
-        get { return PlayerPrefs.GetFloat("HellLastAngle", 0); }
-        set { PlayerPrefs.SetFloat("HellLastAngle", value); }
+        get { return PlayerPrefs.GetFloat(PlayerPrefsUtils.HellLastAngle, 0); }
+        set { PlayerPrefs.SetFloat(PlayerPrefsUtils.HellLastAngle, value); }
     }
 
     /// <summary>
@@ -142,16 +142,16 @@ public static class PlayerData
     /// </summary>
     public static int LastScore
     {
-        get { return PlayerPrefs.GetInt("LastScore", 0); }
-        set { PlayerPrefs.SetInt("LastScore", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.LastScore, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.LastScore, value); }
     }
 
     public static int CoinsCount
     {
-        get { return PlayerPrefs.GetInt("CoinsCount", 0); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.CoinsCount, 0); }
         set
         {
-            PlayerPrefs.SetInt("CoinsCount", value);
+            PlayerPrefs.SetInt(PlayerPrefsUtils.CoinsCount, value);
             // Every write raises OnCoinsCountChanged, even if the value did not change.
             if (OnCoinsCountChanged != null) OnCoinsCountChanged();
         }
@@ -162,8 +162,8 @@ public static class PlayerData
     /// </summary>
     public static int DailyCoinsDay
     {
-        get { return PlayerPrefs.GetInt("DailyCoinsDay", 0); }
-        set { PlayerPrefs.SetInt("DailyCoinsDay", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.DailyCoinsDay, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.DailyCoinsDay, value); }
     }
 
     #endregion
@@ -172,7 +172,7 @@ public static class PlayerData
 
     public static bool IsMissionCompleted(string missionId)
     {
-        return PlayerPrefs.GetInt("MissionState_" + missionId, 0) == 1;
+        return PlayerPrefs.GetInt(PlayerPrefsUtils.MissionState + missionId, 0) == 1;
     }
 
     /// <summary>
@@ -180,109 +180,109 @@ public static class PlayerData
     /// </summary>
     public static void SetMissionCompleted(string missionId)
     {
-        PlayerPrefs.SetInt("MissionState_" + missionId, 1);
-        PlayerPrefs.SetInt("MissionTries_" + missionId, 0);
+        PlayerPrefs.SetInt(PlayerPrefsUtils.MissionState + missionId, 1);
+        PlayerPrefs.SetInt(PlayerPrefsUtils.MissionTries + missionId, 0);
     }
 
     public static int GetMissionTries(string missionId)
     {
-        return PlayerPrefs.GetInt("MissionTries_" + missionId, 0);
+        return PlayerPrefs.GetInt(PlayerPrefsUtils.MissionTries + missionId, 0);
     }
 
     public static void IncreaseMissionTries(string missionId)
     {
-        PlayerPrefs.SetInt("MissionTries_" + missionId, GetMissionTries(missionId) + 1);
+        PlayerPrefs.SetInt(PlayerPrefsUtils.MissionTries + missionId, GetMissionTries(missionId) + 1);
     }
 
     public static string DefaultThemeId
     {
-        get { return PlayerPrefs.GetString("DefaultTheme", "YellowSimple"); }
-        set { PlayerPrefs.SetString("DefaultTheme", value); }
+        get { return PlayerPrefs.GetString(PlayerPrefsUtils.DefaultTheme, ThemesPlayersManager.StartDefaultThemeId); }
+        set { PlayerPrefs.SetString(PlayerPrefsUtils.DefaultTheme, value); }
     }
 
     public static bool IsThemePurchased(string themeId)
     {
-        return PlayerPrefs.GetInt("ThemeState_" + themeId, 0) == 1;
+        return PlayerPrefs.GetInt(PlayerPrefsUtils.ThemeState + themeId, 0) == 1;
     }
 
     public static void SetThemePurchased(string themeId)
     {
-        PlayerPrefs.SetInt("ThemeState_" + themeId, 1);
+        PlayerPrefs.SetInt(PlayerPrefsUtils.ThemeState + themeId, 1);
     }
 
     public static string DefaultPlayerId
     {
-        get { return PlayerPrefs.GetString("DefaultPlayer", "PurpleBall"); }
-        set { PlayerPrefs.SetString("DefaultPlayer", value); }
+        get { return PlayerPrefs.GetString(PlayerPrefsUtils.DefaultPlayer, ThemesPlayersManager.StartDefaultPlayerId); }
+        set { PlayerPrefs.SetString(PlayerPrefsUtils.DefaultPlayer, value); }
     }
 
     public static bool IsPlayerPurchased(string playerId)
     {
-        return PlayerPrefs.GetInt("PlayerState_" + playerId, 0) == 1;
+        return PlayerPrefs.GetInt(PlayerPrefsUtils.PlayerState + playerId, 0) == 1;
     }
 
     public static void SetPlayerPurchased(string playerId)
     {
-        PlayerPrefs.SetInt("PlayerState_" + playerId, 1);
+        PlayerPrefs.SetInt(PlayerPrefsUtils.PlayerState + playerId, 1);
     }
 
     public static bool TutorialCompleted
     {
-        get { return PlayerPrefs.GetInt("TutorialCompleted", 0) == 1; }
-        set { PlayerPrefs.SetInt("TutorialCompleted", value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.TutorialCompleted, 0) == 1; }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.TutorialCompleted, value ? 1 : 0); }
     }
 
     public static bool MissionsUnlocked
     {
-        get { return PlayerPrefs.GetInt("MissionsUnlocked", 0) == 1; }
-        set { PlayerPrefs.SetInt("MissionsUnlocked", value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.MissionsUnlocked, 0) == 1; }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.MissionsUnlocked, value ? 1 : 0); }
     }
 
     public static bool MissionsHighlightShowed
     {
-        get { return PlayerPrefs.GetInt("MissionsHighlightShowed", 0) == 1; }
-        set { PlayerPrefs.SetInt("MissionsHighlightShowed", value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.MissionsHighlightShowed, 0) == 1; }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.MissionsHighlightShowed, value ? 1 : 0); }
     }
 
     public static bool HellUnlocked
     {
-        get { return PlayerPrefs.GetInt("HellUnlocked", 0) == 1; }
-        set { PlayerPrefs.SetInt("HellUnlocked", value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.HellUnlocked, 0) == 1; }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.HellUnlocked, value ? 1 : 0); }
     }
 
     public static int ActiveTaskNum
     {
-        get { return PlayerPrefs.GetInt("ActiveTaskNum", -1); }
-        set { PlayerPrefs.SetInt("ActiveTaskNum", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.ActiveTaskNum, -1); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.ActiveTaskNum, value); }
     }
 
     public static TaskState GetTaskState(string taskId)
     {
         // Keys that were never stored read as 0, which casts to the TaskState with value 0.
-        return (TaskState) PlayerPrefs.GetInt("TaskState_" + taskId, 0);
+        return (TaskState) PlayerPrefs.GetInt(PlayerPrefsUtils.TaskState + taskId, 0);
     }
     
     public static void SetTaskState(string taskId, TaskState newState)
     {
-        PlayerPrefs.SetInt("TaskState_" + taskId, (int) newState);
+        PlayerPrefs.SetInt(PlayerPrefsUtils.TaskState + taskId, (int) newState);
     }
 
     public static int GetTaskData(string taskId)
     {
         // -1 means no data has been stored for the task.
-        return PlayerPrefs.GetInt("TaskData_" + taskId, -1);
+        return PlayerPrefs.GetInt(PlayerPrefsUtils.TaskData + taskId, -1);
     }
 
     public static void SetTaskData(string taskId, int newData)
     {
-        PlayerPrefs.SetInt("TaskData_" + taskId, newData);
+        PlayerPrefs.SetInt(PlayerPrefsUtils.TaskData + taskId, newData);
     }
 
   public static int DaysFromFirstLaunch
     {
         get
         {
-            DateTime firstLaunchDate = PlayerPrefsUtils.GetDateTime("first_launch_date");
+            DateTime firstLaunchDate = PlayerPrefsUtils.GetDateTime(Bravinor.ConsoleUtils.FirstLaunchDatePrefsKey);
             DateTime currentDate = Singleton<Bravinor.ConsoleUtils>.Instance.ServerTime;
 
             // Both dates are reduced to midnight, so this counts calendar days. For example, 23:00
@@ -293,14 +293,14 @@ public static class PlayerData
 
     public static int ArcadePlaysCount
     {
-        get { return PlayerPrefs.GetInt("ArcadePlaysCount", 0); }
-        set { PlayerPrefs.SetInt("ArcadePlaysCount", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.ArcadePlaysCount, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.ArcadePlaysCount, value); }
     }
 
     public static int HellPlaysCount
     {
-        get { return PlayerPrefs.GetInt("HellPlaysCount", 0); }
-        set { PlayerPrefs.SetInt("HellPlaysCount", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.HellPlaysCount, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.HellPlaysCount, value); }
     }
 
     #endregion
@@ -309,20 +309,20 @@ public static class PlayerData
 
     public static int TotalPlaysCount
     {
-        get { return PlayerPrefs.GetInt("TotalPlaysCount", 0); }
-        set { PlayerPrefs.SetInt("TotalPlaysCount", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.TotalPlaysCount, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.TotalPlaysCount, value); }
     }
 
     public static ABArcadeTestState ABArcadeTestState
     {
-        get { return (ABArcadeTestState) PlayerPrefs.GetInt("ABArcadeTestState", 0); }
-        set { PlayerPrefs.SetInt("ABArcadeTestState", (int) value); }
+        get { return (ABArcadeTestState) PlayerPrefs.GetInt(PlayerPrefsUtils.ABArcadeTestState, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.ABArcadeTestState, (int) value); }
     }
 
     public static int ABArcadeTestWaveIndex
     {
-        get { return PlayerPrefs.GetInt("ABArcadeTestWaveIndex", 0); }
-        set { PlayerPrefs.SetInt("ABArcadeTestWaveIndex", value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.ABArcadeTestWaveIndex, 0); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.ABArcadeTestWaveIndex, value); }
     }
 
     #endregion
@@ -331,14 +331,14 @@ public static class PlayerData
 
     public static int DailyRewardDay
     {
-        set { PlayerPrefs.SetInt("DailyRewardDay", value); }
-        get { return PlayerPrefs.GetInt("DailyRewardDay", -1); }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.DailyRewardDay, value); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.DailyRewardDay, -1); }
     }
 
     public static bool DailyRewardsActivated
     {
-        set { PlayerPrefs.SetInt("DailyRewardsActivated", value ? 1 : 0); }
-        get { return PlayerPrefs.GetInt("DailyRewardsActivated", 0) == 1; }
+        set { PlayerPrefs.SetInt(PlayerPrefsUtils.DailyRewardsActivated, value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(PlayerPrefsUtils.DailyRewardsActivated, 0) == 1; }
     }
 
     #endregion

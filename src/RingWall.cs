@@ -102,8 +102,8 @@ public class RingWall : WidthColorAnimationSupported
 			var ringComponent = segmentObj.GetComponent<RingSegment>();
 			ringComponent.SortingOrder = currentSortingLayer;
 			// External walls go on the wall layer and other walls on the ring layer.
-			if (IsExternal) ringComponent.SortingLayer = "GameWalls";
-			else ringComponent.SortingLayer = "GameRings";
+			if (IsExternal) ringComponent.SortingLayer = ApplicationManager.GameWallsSortingLayer;
+			else ringComponent.SortingLayer = ApplicationManager.GameRingsSortingLayer;
 			wallSegments.Add(ringComponent);
 		}
 	}

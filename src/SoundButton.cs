@@ -8,7 +8,7 @@ public class SoundButton : SwitchButton
 	protected override int GetCurrentStateIndex()
 	{
 		// Sprite index 1 means sound on and 0 means off.
-		return Singleton<AudioManager>.Instance.GetOn("Sound") ? 1 : 0;
+		return Singleton<AudioManager>.Instance.GetOn(PlayerPrefsUtils.SoundPrefs) ? 1 : 0;
 	}
 
 	protected override void SetNextState()
